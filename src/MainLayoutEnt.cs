@@ -1139,6 +1139,7 @@ namespace MPMM
             this.cvMain.TabIndex = 0;
             this.cvMain.DocumentChanged += new Ixbeto.MPMM.DocumentChangedEventHandler(this.cvMain_DocumentChanged);
             this.cvMain.ContentSelected += new Ixbeto.MPMM.ContentSelectedEventHandler(this.cvMain_ContentSelected_1);
+            this.cvMain.OpenInNewTabSelected += new Ixbeto.MPMM.UI.OpenNewTabEventHandler(this.cvMain_OpenInNewTabSelected);
             // 
             // pnlPageInfoHolder
             // 
@@ -1160,6 +1161,7 @@ namespace MPMM
             this.splPageInfo.Size = new System.Drawing.Size(143, 2);
             this.splPageInfo.TabIndex = 2;
             this.splPageInfo.TabStop = false;
+            this.splPageInfo.SplitterMoved += new System.Windows.Forms.SplitterEventHandler(this.splPageInfo_SplitterMoved);
             // 
             // pnlRelDocsHolder
             // 

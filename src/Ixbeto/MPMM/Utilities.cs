@@ -1,0 +1,7 @@
+namespace Ixbeto.MPMM
+{
+    public class Utilities
+    {
+        public static bool IsMSWordInstalled() { return false; }
+    }
+}

@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# Builds the program, the stand-ins and the tests, then runs the tests under Mono and Xvfb.
+set -eu
+cd "$(dirname "$0")/.."
+dotnet build tests/MPMM.Tests.csproj -nologo -v q
+runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+out=$(mktemp)
+set +e
+xvfb-run -a mono "$runner" tests/bin/Debug/net48/MPMM.Tests.dll -noappdomain 2>&1 | tee "$out"
+rc=${PIPESTATUS[0]}
+set -e
+grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*' "$out" | tail -1 | awk -F'[:,] *' '{print $2-$4-$6 " passed, " $4+$6 " failed"}'
+rm -f "$out"
+exit "$rc"
