@@ -3,10 +3,13 @@
 set -eu
 cd "$(dirname "$0")/.."
 dotnet build tests/MPMM.Tests.csproj -nologo -v q
-runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# The runner is copied beside MPMM.exe so that Application.ExecutablePath, which the program reads
+# to find its template database, stylesheets and data source files, points there.
+out_dir=tests/bin/Debug/net48
+cp "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/* "$out_dir"/
 out=$(mktemp)
 set +e
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/MPMM.Tests.dll -noappdomain 2>&1 | tee "$out"
+xvfb-run -a mono "$out_dir/xunit.console.exe" "$out_dir/MPMM.Tests.dll" -noappdomain 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 set -e
 grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*' "$out" | tail -1 | awk -F'[:,] *' '{print $2-$4-$6 " passed, " $4+$6 " failed"}'

@@ -30,7 +30,10 @@ namespace Ixbeto.MPMM.Config
         public static string TempRestorePath { get { return ""; } set { } }
         public static string UserFavourites { get { return ""; } set { } }
         public static string UserRecentPages { get { return ""; } set { } }
-        public static string TabOptions { get { return ""; } set { } }
+        /// <summary>Whether the open section tabs are restored at the next start (the tab option).</summary>
+        public static bool RestoreTabs { get { return true; } set { } }
+        /// <summary>The open section tabs saved on exit.</summary>
+        public static string SavedTabs { get { return ""; } set { } }
         public static int AppHeight { get { return -1; } set { } }
         public static int AppWidth { get { return -1; } set { } }
         public static int AppX { get { return -1; } set { } }
@@ -40,7 +43,7 @@ namespace Ixbeto.MPMM.Config
         public static int PageInfoPanelHeight { get { return -1; } set { } }
         public static double PageInfoSplitterRatio { get { return -1; } set { } }
         public static int DefaultMethodologyID { get { return 1; } set { } }
-        public static int HomeDocumentID { get { return -1; } set { } }
+        public static int HomeDocumentID { get { return 1; } set { } }
         public static bool IsBrandingApplied { get { return false; } set { } }
         public static bool IsRelatedDocsVisible { get { return true; } set { } }
         public static bool IsPageSummaryVisible { get { return true; } set { } }

@@ -1,0 +1,8 @@
+using System;
+using System.Windows.Forms;
+using Ixbeto.MPMM.Config;
+
+namespace Ixbeto.MPMM.UI
+{
+    public class frmOrganizeFavourites : Form { }
+}
