@@ -701,7 +701,7 @@ namespace MPMM
         }
         /// <summary>
         /// Sets the methodology id, loads the methodology, stores it as the saved default and puts
-        /// its long name in the title. Any trial suffix on the title is lost at this point.
+        /// its long name in the title, keeping the trial suffix while the licence is a trial.
         /// </summary>
         private void reloadMethodology(int methodologyID)
         {
@@ -710,6 +710,8 @@ namespace MPMM
             
             Settings.DefaultMethodologyID = methodologyID;
             this.Text = this.ProductName + " - " + _methodology.LongName;
+            if (_license.IsTrial)
+                this.Text += _trialText;
         }
 
         private Document getDocFromID(int docID)
