@@ -16,8 +16,17 @@ namespace MPMM.Tests
             MainLayoutEnt form = new MainLayoutEnt();
             Assert.True(TestApp.Get<bool>(typeof(MainLayoutEnt), "_abort"));
             Assert.Single(seen);
-            TestApp.Get<bool>(typeof(MainLayoutEnt), "_abort");
             typeof(MainLayoutEnt).GetField("_abort", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+        }
+    
+        [Fact]
+        public void ExitSavesTheLayout()
+        {
+            MainLayoutEnt form = TestApp.Start(false, true);
+            form.WindowState = FormWindowState.Normal;
+            form.Size = new System.Drawing.Size(900, 700);
+            TestApp.Close(form);
+            Assert.Equal(900, Ixbeto.MPMM.Config.Settings.AppWidth);
         }
     }
 }

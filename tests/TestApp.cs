@@ -35,8 +35,8 @@ namespace MPMM.Tests
         }
 
         /// <summary>
-        /// Builds the main window and runs its Load handler, as Application.Run would. With a new
-        /// data folder this is a first run.
+        /// Builds the main window and shows it, which runs its Load handler as Application.Run
+        /// would. With a new data folder this is a first run.
         /// </summary>
         public static MainLayoutEnt Start(bool isTrial, bool newDataFolder)
         {
@@ -44,17 +44,21 @@ namespace MPMM.Tests
                 NewDataFolder();
             HandInLicence(isTrial);
             MainLayoutEnt form = new MainLayoutEnt();
-            Call(form, "MainLayout_Load", form, EventArgs.Empty);
+            form.Show();
+            Application.DoEvents();
             return form;
         }
 
         /// <summary>
-        /// Runs the form's close-down handler, then disposes it.
+        /// Closes the window as the user does (its Closing handler saves the settings), then
+        /// closes whatever other windows it left open.
         /// </summary>
         public static void Close(MainLayoutEnt form)
         {
-            Call(form, "MainLayout_Closing", form, new System.ComponentModel.CancelEventArgs());
+            form.Close();
             form.Dispose();
+            foreach (Form f in DialogAnswerer.Snapshot())
+                f.Close();
         }
 
         public static object Call(object target, string method, params object[] args)
@@ -127,7 +131,7 @@ namespace MPMM.Tests
                     _timer.Stop();
             }
 
-            private static Form[] Snapshot()
+            public static Form[] Snapshot()
             {
                 Form[] forms = new Form[Application.OpenForms.Count];
                 ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
