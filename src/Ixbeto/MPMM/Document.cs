@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 
 namespace Ixbeto.MPMM
 {
@@ -39,7 +40,14 @@ namespace Ixbeto.MPMM
         /// </summary>
         public Document(int id, bool isFromUserDB)
         {
-            // TODO data layer
+            DataRow row = DocumentController.FindRow(id);
+            if (row == null)
+                throw new DocumentNotFoundException(id);
+            DocumentController.Fill(this, row, isFromUserDB);
+            Summary = System.Convert.ToString(row["Summary"]);
+            Content = System.Convert.ToString(row["Content"]);
+            ShortcutID = (int)row["ShortcutID"];
+            UserEditable = (bool)row["UserEditable"];
         }
 
         public override string ToString()

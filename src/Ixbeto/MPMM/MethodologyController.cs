@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 
 namespace Ixbeto.MPMM
 {
@@ -9,12 +10,13 @@ namespace Ixbeto.MPMM
         /// </summary>
         public static Methodology GetMethodology(int id, bool isUserDB)
         {
-            return null; // TODO data layer
+            DataRow row = Database.Table("Methodology").Rows.Find(id);
+            return row == null ? null : toMethodology(row);
         }
 
         public static bool Exists(int id)
         {
-            return false; // TODO data layer
+            return Database.Table("Methodology").Rows.Find(id) != null;
         }
 
         /// <summary>
@@ -22,12 +24,16 @@ namespace Ixbeto.MPMM
         /// </summary>
         public static List<Methodology> ListAll(bool isUserDB)
         {
-            return new List<Methodology>(); // TODO data layer
+            List<Methodology> list = new List<Methodology>();
+            foreach (DataRow row in Database.Table("Methodology").Select("", "ID"))
+                list.Add(toMethodology(row));
+            return list;
         }
 
         public static void SetHidden(int id, bool isHidden)
         {
-            // TODO data layer
+            Database.Table("Methodology").Rows.Find(id)["IsHidden"] = isHidden;
+            Database.Save();
         }
 
         /// <summary>
@@ -35,7 +41,18 @@ namespace Ixbeto.MPMM
         /// </summary>
         public static void ResetDatasources()
         {
-            // TODO data layer
+            Database.Reset();
+        }
+
+        private static Methodology toMethodology(DataRow row)
+        {
+            Methodology meth = new Methodology();
+            meth.ID = (int)row["ID"];
+            meth.Name = (string)row["Name"];
+            meth.LongName = (string)row["LongName"];
+            meth.IsCore = (bool)row["IsCore"];
+            meth.IsHidden = (bool)row["IsHidden"];
+            return meth;
         }
     }
 }
