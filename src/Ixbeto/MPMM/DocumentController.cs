@@ -101,11 +101,12 @@ namespace Ixbeto.MPMM
         {
             DataTable table = Database.Table("Document");
             int id = Database.NextID(table);
+            DataRow[] siblings = childRows(parentID);
             DataRow row = table.NewRow();
             row["ID"] = id;
             row["MethodologyID"] = methodologyID;
             row["ParentID"] = parentID;
-            row["SortOrder"] = childRows(parentID).Length;
+            row["SortOrder"] = siblings.Length == 0 ? 0 : (int)siblings[siblings.Length - 1]["SortOrder"] + 1;
             row["Name"] = name;
             row["DocumentType"] = (int)type;
             row["Summary"] = summary;
