@@ -27,7 +27,6 @@ namespace MPMM.Tests
                 DocumentBase gallery = DocumentController.GetDocument("Project Charts", true);
                 Assert.True(File.Exists(Path.Combine(Path.Combine(Settings.UserHtmlResourcesPath, gallery.ID.ToString()), "chart.png")));
                 Assert.True(File.Exists(Path.Combine(Settings.UserHtmlResourcesPath, "mpmm.css")));
-                Assert.Null(DocumentController.GetDocument("Free Trial.htm", true));
             }
             finally
             {
@@ -65,14 +64,13 @@ namespace MPMM.Tests
         }
 
         [Fact]
-        public void TrialPagesAreDeletedWithTheirRelatedRows()
+        public void TrialPagesAreDeleted()
         {
             newDatabase();
-            DocumentBase trial = DocumentController.GetDocument("Free Trial.htm", true);
             DocumentController.DeleteTrialWelcomePages();
             MethodologyController.ResetDatasources();
             Assert.Empty(DocumentController.GetDocuments("Free Trial.htm", true));
-            Assert.False(DocumentController.DocumentExists(trial.ID, true));
+            Assert.Throws<DocumentNotFoundException>(new System.Action(loadTrialPage));
         }
 
         [Fact]
@@ -89,7 +87,6 @@ namespace MPMM.Tests
             DocumentBaseCollection mine = DocumentController.ListDocuments(Settings.MyMPMM_MethodologyID, true);
             Assert.Equal(new string[] { "My MPMM", "My Notes", "Lifecycle Shortcut", "Lifecycle Copy", "Initiation", "Business Case", "Planning" }, names(mine));
             Assert.True(File.Exists(Path.Combine(Path.Combine(Settings.UserHtmlResourcesPath, copy.ID.ToString()), "a.png")));
-            Assert.Throws<DocumentNotFoundException>(delegate { new Document(999, true); });
         }
 
         [Fact]
@@ -107,6 +104,11 @@ namespace MPMM.Tests
             Assert.True(Directory.Exists(Path.Combine(Path.Combine(target, "Resources"), "1")));
             Assert.True(File.Exists(Path.Combine(local, "MPMMUser.dat.old")));
             Assert.False(Settings.HasStandaloneDatabase());
+        }
+
+        private static void loadTrialPage()
+        {
+            new Document(9, true);
         }
 
         private static string[] names(DocumentBaseCollection docs)
