@@ -1,5 +1,4 @@
 using System.Data;
-using System.IO;
 using Ixbeto.MPMM.Config;
 
 namespace Ixbeto.MPMM
