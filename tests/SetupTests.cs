@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Ixbeto.MPMM;
+using Ixbeto.MPMM.Config;
+using Xheo.Licensing;
+using Xunit;
+
+namespace MPMM.Tests
+{
+    public class SetupTests
+    {
+        /// <summary>
+        /// Answers a dialog: puts the text in its text box (a file dialog's file-name box) and
+        /// clicks the named button.
+        /// </summary>
+        private class Filler
+        {
+            private string _text;
+            private string _button;
+
+            public Filler(string text, string button)
+            {
+                _text = text;
+                _button = button;
+            }
+
+            public void Fill(Form form)
+            {
+                Button button = null;
+                foreach (Control c in form.Controls)
+                {
+                    if (c is TextBox || (c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown))
+                        c.Text = _text;
+                    if (c is Button && c.Text.Replace("&", "") == _button)
+                        button = (Button)c;
+                }
+                button.PerformClick();
+            }
+        }
+
+        private static Action<Form> Fill(string text, string button)
+        {
+            return new Action<Form>(new Filler(text, button).Fill);
+        }
+
+        private static string ExeSide(string name)
+        {
+            return Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), name);
+        }
+
+        private static string NewFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "mpmm-setup-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>
+        /// Builds the main window as Main does; returns whether the constructor aborted, and
+        /// clears the flag for the next test.
+        /// </summary>
+        private static bool StartAborts()
+        {
+            TestApp.HandInLicence(false);
+            MainLayoutEnt form = new MainLayoutEnt();
+            FieldInfo abort = typeof(MainLayoutEnt).GetField("_abort", BindingFlags.Static | BindingFlags.NonPublic);
+            bool aborted = (bool)abort.GetValue(null);
+            abort.SetValue(null, false);
+            if (aborted)
+                form.Dispose();
+            else
+                TestApp.Close(form);
+            return aborted;
+        }
+
+        [Fact]
+        public void LocatorDllAsksForTheFolderOnFirstStart()
+        {
+            string dll = ExeSide("MPMMLocator.dll");
+            File.WriteAllBytes(dll, new byte[0]);
+            try
+            {
+                TestApp.NewDataFolder();
+                List<string> seen = TestApp.Answer(DialogResult.Cancel, DialogResult.OK);
+                Assert.True(StartAborts());
+                Assert.Equal("Missing folder", seen[1]);
+
+                string shared = NewFolder();
+                TestApp.NewDataFolder();
+                TestApp.Answer(Fill(shared, "OK"));
+                Assert.False(StartAborts());
+                Assert.Equal(shared, Settings.MPMMAppDataPath);
+                Assert.True(File.Exists(Path.Combine(shared, "MPMMUser.dat")));
+            }
+            finally
+            {
+                File.Delete(dll);
+            }
+        }
+
+        [Fact]
+        public void ClientDllSetsAStandaloneDatabaseAside()
+        {
+            string dll = ExeSide("MPMMClient.dll");
+            TestApp.NewDataFolder();
+            Assert.False(StartAborts());
+            string local = Settings.MPMMAppDataPath;
+            Settings.SetUpBasePath(NewFolder());
+            Settings.IsFirstRun = true;
+            Assert.True(Settings.HasStandaloneDatabase());
+            File.WriteAllBytes(dll, new byte[0]);
+            try
+            {
+                string chosen = NewFolder();
+                TestApp.Answer(Fill(chosen, "OK"));
+                Assert.False(StartAborts());
+                Assert.False(File.Exists(Path.Combine(local, "MPMMUser.dat")));
+                Assert.Equal(chosen, Settings.MPMMAppDataPath);
+                Assert.True(File.Exists(Path.Combine(chosen, "MPMMUser.dat")));
+            }
+            finally
+            {
+                File.Delete(dll);
+            }
+        }
+
+        [Fact]
+        public void MissingDatabaseAsksForItAtTheNextStart()
+        {
+            TestApp.NewDataFolder();
+            Assert.False(StartAborts());
+            string moved = NewFolder();
+            File.Move(Settings.UserDatasourcePath, Path.Combine(moved, "MPMMUser.dat"));
+            MethodologyController.ResetDatasources();
+            List<string> seen = TestApp.Answer(DialogResult.OK, Fill(moved, "OK"), DialogResult.OK);
+            Assert.True(StartAborts());
+            Assert.Equal(new string[] { "Database not available", "MPMM Database Location", "Database Change Complete" }, seen.ToArray());
+            Assert.Equal(moved, Settings.MPMMAppDataPath);
+        }
+
+        [Fact]
+        public void BackupIsRestoredAtTheNextStart()
+        {
+            MainLayoutEnt form = TestApp.Start(false, true);
+            Document page = DocumentController.GetDocument(DocumentController.GetDocument("Help.htm", true).ID, true);
+            string content = page.Content;
+            string pageFolder = Path.Combine(Settings.UserHtmlResourcesPath, page.ID.ToString());
+            string zip = Path.Combine(NewFolder(), "backup.zip");
+            ShowSettings options = new ShowSettings(false, null);
+            List<string> seen = TestApp.Answer(Fill(zip, "Save"), DialogResult.OK);
+            TestApp.Call(options, "btnBackup_Click", options, EventArgs.Empty);
+            Assert.Equal("Backup complete", seen[1]);
+
+            page.Content = "<p>changed</p>";
+            DocumentController.SaveDocument(page);
+            Directory.Delete(pageFolder, true);
+            Settings.UserFavourites = "1";
+            TestApp.Answer(Fill(zip, "Open"), DialogResult.OK);
+            TestApp.Call(options, "btnRestore_Click", options, EventArgs.Empty);
+            options.Dispose();
+            Assert.True(File.Exists(Path.Combine(Settings.TempRestorePath, "MPMMUser.dat")));
+            TestApp.Close(form);
+
+            MethodologyController.ResetDatasources();
+            TestApp.Close(TestApp.Start(false, false));
+            Assert.Equal(content, DocumentController.GetDocument(page.ID, true).Content);
+            Assert.True(Directory.Exists(pageFolder));
+            Assert.Equal("", Settings.TempRestorePath);
+            Assert.Equal("", Settings.UserFavourites);
+        }
+
+        [Fact]
+        public void FirstRunOnAnExistingDatabaseReplacesTheCoreContent()
+        {
+            TestApp.Close(TestApp.Start(false, true));
+            Document core = DocumentController.GetDocument(DocumentController.GetDocumentByMethodology("Help.htm", Settings.SystemMethodologyID, true).ID, true);
+            string coreContent = core.Content;
+            core.Content = "<p>edited core</p>";
+            DocumentController.SaveDocument(core);
+            Document mine = DocumentController.GetDocument(DocumentController.ListDocuments(Settings.MyMPMM_MethodologyID, true)[0].ID, true);
+            mine.Content = "<p>my own</p>";
+            DocumentController.SaveDocument(mine);
+            Settings.IsFirstRun = true;
+            MethodologyController.ResetDatasources();
+
+            List<string> seen = TestApp.Answer(Fill("", "Import"));
+            TestApp.Close(TestApp.Start(false, false));
+            Assert.Equal("Update Core Content", seen[0]);
+            Assert.Equal(coreContent, DocumentController.GetDocument(core.ID, true).Content);
+            Assert.Equal("<p>my own</p>", DocumentController.GetDocument(mine.ID, true).Content);
+        }
+
+        [Fact]
+        public void RegisterWithATrialLicenceIsRefusedAndChangesNothing()
+        {
+            ShowSettings about = new ShowSettings(true, null);
+            about.License = new ExtendedLicense(true, "TEST-0002", "Test User", "Test Organisation");
+            TestApp.Call(about, "ShowSettings_Load", about, EventArgs.Empty);
+            string name = TestApp.Get<Label>(about, "lblProductName").Text;
+            string reg = TestApp.Get<Label>(about, "lblRegInfo").Text;
+            TestApp.Call(about, "btnRegister_Click", about, EventArgs.Empty);
+            Assert.Equal(name, TestApp.Get<Label>(about, "lblProductName").Text);
+            Assert.Equal(reg, TestApp.Get<Label>(about, "lblRegInfo").Text);
+            Assert.True(about.License.IsTrial);
+
+            List<string> seen = TestApp.Answer(DialogResult.OK);
+            TestApp.Call(about, "btnDebugInfo_Click", about, EventArgs.Empty);
+            about.Dispose();
+            File.Delete(@"C:\MPMM.txt");
+            Assert.Equal(new string[] { "Failed to get debug data." }, seen.ToArray());
+        }
+    }
+}
