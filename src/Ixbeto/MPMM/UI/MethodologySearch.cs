@@ -23,11 +23,9 @@ namespace Ixbeto.MPMM.UI
             this.txtSearch = new TextBox();
             this.btnSearch = new Button();
             this.SuspendLayout();
-            this.txtSearch.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.txtSearch.Location = new System.Drawing.Point(12, 12);
             this.txtSearch.Name = "txtSearch";
             this.txtSearch.Size = new System.Drawing.Size(239, 20);
-            this.btnSearch.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnSearch.Location = new System.Drawing.Point(257, 10);
             this.btnSearch.Name = "btnSearch";
             this.btnSearch.Size = new System.Drawing.Size(75, 23);

@@ -8,7 +8,7 @@ namespace Ixbeto.MPMM.UI
     /// Asks for the name, methodology (not core), type and whether child pages are copied when a
     /// page is saved as a new one.
     /// </summary>
-    public class SaveAsDialogue : Form
+    public class SaveAsDialogue : OKCancelForm
     {
         public string NewDocumentName;
         public int MethodologyID;
@@ -22,8 +22,6 @@ namespace Ixbeto.MPMM.UI
         private Label lblType;
         private ComboBox cboType;
         private CheckBox chkCopyChildren;
-        private Button btnOK;
-        private Button btnCancel;
 
         public SaveAsDialogue(ContentType type)
         {
@@ -52,8 +50,6 @@ namespace Ixbeto.MPMM.UI
             this.lblType = new Label();
             this.cboType = new ComboBox();
             this.chkCopyChildren = new CheckBox();
-            this.btnOK = new Button();
-            this.btnCancel = new Button();
             this.SuspendLayout();
             this.lblName.Location = new System.Drawing.Point(12, 15);
             this.lblName.Size = new System.Drawing.Size(90, 20);
@@ -79,18 +75,6 @@ namespace Ixbeto.MPMM.UI
             this.chkCopyChildren.Name = "chkCopyChildren";
             this.chkCopyChildren.Size = new System.Drawing.Size(220, 24);
             this.chkCopyChildren.Text = "Copy the child pages too";
-            this.btnOK.Location = new System.Drawing.Point(172, 134);
-            this.btnOK.Name = "btnOK";
-            this.btnOK.Size = new System.Drawing.Size(75, 23);
-            this.btnOK.Text = "OK";
-            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            this.btnCancel.DialogResult = DialogResult.Cancel;
-            this.btnCancel.Location = new System.Drawing.Point(253, 134);
-            this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel.Text = "Cancel";
-            this.AcceptButton = this.btnOK;
-            this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(340, 169);
             this.Controls.Add(this.lblName);
             this.Controls.Add(this.txtName);
@@ -99,14 +83,7 @@ namespace Ixbeto.MPMM.UI
             this.Controls.Add(this.lblType);
             this.Controls.Add(this.cboType);
             this.Controls.Add(this.chkCopyChildren);
-            this.Controls.Add(this.btnOK);
-            this.Controls.Add(this.btnCancel);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
             this.Name = "SaveAsDialogue";
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Save Page As";
             this.ResumeLayout(false);
         }
@@ -114,15 +91,15 @@ namespace Ixbeto.MPMM.UI
         /// <summary>
         /// Stays open until a name is typed and a methodology chosen.
         /// </summary>
-        private void btnOK_Click(object sender, EventArgs e)
+        protected override bool Accept()
         {
             if (txtName.Text.Trim() == "" || cboMethodology.SelectedIndex < 0)
-                return;
+                return false;
             NewDocumentName = txtName.Text.Trim();
             MethodologyID = _methodologies[cboMethodology.SelectedIndex].ID;
             DocumentType = (ContentType)cboType.SelectedItem;
             CopyChildren = chkCopyChildren.Checked;
-            this.DialogResult = DialogResult.OK;
+            return true;
         }
     }
 }

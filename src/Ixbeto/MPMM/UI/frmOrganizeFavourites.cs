@@ -8,15 +8,13 @@ namespace Ixbeto.MPMM.UI
     /// <summary>
     /// Removes and reorders the favourites; OK saves them to Settings, Cancel drops the changes.
     /// </summary>
-    public class frmOrganizeFavourites : Form
+    public class frmOrganizeFavourites : OKCancelForm
     {
         private List<string[]> _favourites;
         private ListBox lbFavourites;
         private Button btnRemove;
         private Button btnMoveUp;
         private Button btnMoveDown;
-        private Button btnOK;
-        private Button btnCancel;
 
         public frmOrganizeFavourites()
         {
@@ -31,8 +29,6 @@ namespace Ixbeto.MPMM.UI
             this.btnRemove = new Button();
             this.btnMoveUp = new Button();
             this.btnMoveDown = new Button();
-            this.btnOK = new Button();
-            this.btnCancel = new Button();
             this.SuspendLayout();
             this.lbFavourites.IntegralHeight = false;
             this.lbFavourites.Location = new System.Drawing.Point(12, 12);
@@ -53,31 +49,12 @@ namespace Ixbeto.MPMM.UI
             this.btnMoveDown.Size = new System.Drawing.Size(80, 23);
             this.btnMoveDown.Text = "Move Down";
             this.btnMoveDown.Click += new System.EventHandler(this.btnMoveDown_Click);
-            this.btnOK.Location = new System.Drawing.Point(221, 242);
-            this.btnOK.Name = "btnOK";
-            this.btnOK.Size = new System.Drawing.Size(75, 23);
-            this.btnOK.Text = "OK";
-            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            this.btnCancel.DialogResult = DialogResult.Cancel;
-            this.btnCancel.Location = new System.Drawing.Point(307, 242);
-            this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel.Text = "Cancel";
-            this.AcceptButton = this.btnOK;
-            this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(394, 277);
             this.Controls.Add(this.lbFavourites);
             this.Controls.Add(this.btnRemove);
             this.Controls.Add(this.btnMoveUp);
             this.Controls.Add(this.btnMoveDown);
-            this.Controls.Add(this.btnOK);
-            this.Controls.Add(this.btnCancel);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
             this.Name = "frmOrganizeFavourites";
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Organize Favourites";
             this.ResumeLayout(false);
         }
@@ -124,10 +101,10 @@ namespace Ixbeto.MPMM.UI
             fillList(newIndex);
         }
 
-        private void btnOK_Click(object sender, EventArgs e)
+        protected override bool Accept()
         {
             Settings.UserFavourites = MenuControllerEx.FormatEntries(_favourites);
-            this.DialogResult = DialogResult.OK;
+            return true;
         }
     }
 }
