@@ -106,7 +106,7 @@ namespace Ixbeto.MPMM.UI
 
         /// <summary>
         /// Stretches the strip to its parent's width and shares it among the tabs, each at most
-        /// 160 pixels wide, leaving room for the "+" button.
+        /// 40 to 160 pixels wide, leaving room for the "+" button.
         /// </summary>
         public void ReloadTabs()
         {
@@ -114,7 +114,7 @@ namespace Ixbeto.MPMM.UI
                 this.Width = Parent.ClientSize.Width - this.Left;
             int tabWidth = 160;
             if (Tabs.Count > 0)
-                tabWidth = Math.Min(160, (this.Width - btnNew.Width - 4) / Tabs.Count);
+                tabWidth = Math.Max(40, Math.Min(160, (this.Width - btnNew.Width - 4) / Tabs.Count));
             int x = 0;
             foreach (SectionTab tab in Tabs)
             {
