@@ -105,8 +105,8 @@ namespace Ixbeto.MPMM.UI
         }
 
         /// <summary>
-        /// Stretches the strip to its parent's width and shares it among the tabs, each at most
-        /// 40 to 160 pixels wide, leaving room for the "+" button.
+        /// Stretches the strip to its parent's width and shares it among the tabs, each 40 to 160
+        /// pixels wide, leaving room for the "+" button.
         /// </summary>
         public void ReloadTabs()
         {
