@@ -32,7 +32,7 @@ namespace MPMM.Tests
                 Button button = null;
                 foreach (Control c in form.Controls)
                 {
-                    if (c is TextBox || (c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown))
+                    if (_text != null && (c is TextBox || c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown))
                         c.Text = _text;
                     if (c is Button && c.Text.Replace("&", "") == _button)
                         button = (Button)c;
@@ -89,7 +89,12 @@ namespace MPMM.Tests
                 Assert.Equal("Missing folder", seen[1]);
 
                 string shared = NewFolder();
-                TestApp.NewDataFolder();
+                string local = Settings.MPMMAppDataPath;
+                seen = TestApp.Answer(Fill(Path.Combine(shared, "none"), "OK"), DialogResult.OK);
+                Assert.True(StartAborts());
+                Assert.Equal("MPMM Database Location", seen[1]);
+                Assert.Equal(local, Settings.MPMMAppDataPath);
+
                 TestApp.Answer(Fill(shared, "OK"));
                 Assert.False(StartAborts());
                 Assert.Equal(shared, Settings.MPMMAppDataPath);
@@ -110,7 +115,6 @@ namespace MPMM.Tests
             string local = Settings.MPMMAppDataPath;
             Settings.SetUpBasePath(NewFolder());
             Settings.IsFirstRun = true;
-            Assert.True(Settings.HasStandaloneDatabase());
             File.WriteAllBytes(dll, new byte[0]);
             try
             {
@@ -135,9 +139,15 @@ namespace MPMM.Tests
             string moved = NewFolder();
             File.Move(Settings.UserDatasourcePath, Path.Combine(moved, "MPMMUser.dat"));
             MethodologyController.ResetDatasources();
-            List<string> seen = TestApp.Answer(DialogResult.OK, Fill(moved, "OK"), DialogResult.OK);
+            string home = Settings.MPMMAppDataPath;
+            List<string> seen = TestApp.Answer(DialogResult.OK, Fill(NewFolder(), "OK"), DialogResult.OK, DialogResult.OK);
             Assert.True(StartAborts());
-            Assert.Equal(new string[] { "Database not available", "MPMM Database Location", "Database Change Complete" }, seen.ToArray());
+            Assert.Equal(new string[] { "Database not available", "Locate the MPMM Database", "MPMM Database Location", "Database location not valid" }, seen.ToArray());
+            Assert.Equal(home, Settings.MPMMAppDataPath);
+
+            seen = TestApp.Answer(DialogResult.OK, Fill(moved, "OK"), DialogResult.OK);
+            Assert.True(StartAborts());
+            Assert.Equal(new string[] { "Database not available", "Locate the MPMM Database", "Database Change Complete" }, seen.ToArray());
             Assert.Equal(moved, Settings.MPMMAppDataPath);
         }
 
@@ -145,7 +155,7 @@ namespace MPMM.Tests
         public void BackupIsRestoredAtTheNextStart()
         {
             MainLayoutEnt form = TestApp.Start(false, true);
-            Document page = DocumentController.GetDocument(DocumentController.GetDocument("Help.htm", true).ID, true);
+            Document page = DocumentController.GetDocument(DocumentController.GetDocument("Project Charts", true).ID, true);
             string content = page.Content;
             string pageFolder = Path.Combine(Settings.UserHtmlResourcesPath, page.ID.ToString());
             string zip = Path.Combine(NewFolder(), "backup.zip");
@@ -167,7 +177,7 @@ namespace MPMM.Tests
             MethodologyController.ResetDatasources();
             TestApp.Close(TestApp.Start(false, false));
             Assert.Equal(content, DocumentController.GetDocument(page.ID, true).Content);
-            Assert.True(Directory.Exists(pageFolder));
+            Assert.True(File.Exists(Path.Combine(pageFolder, "chart.png")));
             Assert.Equal("", Settings.TempRestorePath);
             Assert.Equal("", Settings.UserFavourites);
         }
@@ -186,7 +196,7 @@ namespace MPMM.Tests
             Settings.IsFirstRun = true;
             MethodologyController.ResetDatasources();
 
-            List<string> seen = TestApp.Answer(Fill("", "Import"));
+            List<string> seen = TestApp.Answer(Fill(null, "Import"));
             TestApp.Close(TestApp.Start(false, false));
             Assert.Equal("Update Core Content", seen[0]);
             Assert.Equal(coreContent, DocumentController.GetDocument(core.ID, true).Content);

@@ -28,6 +28,7 @@ namespace Ixbeto.MPMM.UI
                 foreach (string folder in Directory.GetDirectories(Settings.UserHtmlResourcesPath))
                 {
                     string folderName = Path.GetFileName(folder);
+                    zip.CreateEntry(folderName + "/");
                     foreach (string file in Directory.GetFiles(folder))
                         zip.CreateEntryFromFile(file, folderName + "/" + Path.GetFileName(file));
                 }

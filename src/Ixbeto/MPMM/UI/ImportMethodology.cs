@@ -9,8 +9,9 @@ namespace Ixbeto.MPMM.UI
 {
     /// <summary>
     /// Replaces the core methodologies of the user database, with their pages and related
-    /// topics, by those of the template database (or another chosen file). User methodologies
-    /// are left as they are. Cancel leaves the database unchanged.
+    /// topics, by those of the template database (or another chosen file), and writes the
+    /// images of those pages to their page folders (the database's image rows are read only by
+    /// a first run). User methodologies are left as they are. Cancel leaves the database unchanged.
     /// </summary>
     public class ImportMethodology : Form
     {
@@ -130,14 +131,6 @@ namespace Ixbeto.MPMM.UI
             deleteRows(user.Tables["Related"], "DocumentID", oldPages);
             importRows(source.Tables["Related"], user.Tables["Related"], "DocumentID", newPages);
 
-            List<string> imageNames = new List<string>();
-            foreach (DataRow row in user.Tables["DocumentImage"].Rows)
-                imageNames.Add((string)row["FileName"]);
-            foreach (DataRow row in source.Tables["DocumentImage"].Rows)
-            {
-                if (!imageNames.Contains((string)row["FileName"]))
-                    user.Tables["DocumentImage"].ImportRow(row);
-            }
             user.AcceptChanges();
             user.WriteXml(Settings.UserDatasourcePath, XmlWriteMode.WriteSchema);
             MethodologyController.ResetDatasources();
@@ -169,7 +162,7 @@ namespace Ixbeto.MPMM.UI
             foreach (DataRow row in table.Select())
             {
                 if (ids.Contains(Convert.ToInt32(row[column])))
-                    row.Delete();
+                    table.Rows.Remove(row);
             }
         }
 

@@ -95,7 +95,7 @@ namespace Ixbeto.MPMM.UI
             this.Name = "MPMMDatabaseLocator";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = "MPMM Database Location";
+            this.Text = "Locate the MPMM Database";
             this.ResumeLayout(false);
             this.PerformLayout();
         }
