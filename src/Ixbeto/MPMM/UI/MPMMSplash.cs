@@ -5,8 +5,7 @@ using System.Windows.Forms;
 namespace Ixbeto.MPMM.UI
 {
     /// <summary>
-    /// A borderless start-up window shown on the starting thread: each status change repaints
-    /// it at once, since no message loop runs while the main window is being built.
+    /// A borderless start-up window shown on the starting thread while the main window is built.
     /// </summary>
     public class MPMMSplash : Form
     {
@@ -61,7 +60,7 @@ namespace Ixbeto.MPMM.UI
                 return;
             _splash = new MPMMSplash();
             _splash.Show();
-            _splash.Refresh();
+            _splash.repaint();
         }
 
         public static void SetStatus(string status)
@@ -69,7 +68,17 @@ namespace Ixbeto.MPMM.UI
             if (_splash == null)
                 return;
             _splash.lblStatus.Text = status;
-            _splash.Refresh();
+            _splash.repaint();
+        }
+
+        /// <summary>
+        /// Paints now: the window's first paint (and, under Mono, every paint) comes as a window
+        /// message, which only DoEvents handles before the main window's message loop starts.
+        /// </summary>
+        private void repaint()
+        {
+            this.Refresh();
+            Application.DoEvents();
         }
 
         public static void CloseForm()
