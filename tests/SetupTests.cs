@@ -107,6 +107,30 @@ namespace MPMM.Tests
         }
 
         [Fact]
+        public void LocatorDllMovesAStandaloneDatabaseWhenAsked()
+        {
+            string dll = ExeSide("MPMMLocator.dll");
+            TestApp.NewDataFolder();
+            Assert.False(StartAborts());
+            string local = Settings.UserDatasourcePath;
+            File.WriteAllBytes(dll, new byte[0]);
+            try
+            {
+                string shared = NewFolder();
+                List<string> seen = TestApp.Answer(DialogResult.Yes, Fill(shared, "OK"));
+                Assert.False(StartAborts());
+                Assert.Equal("Database upgrade", seen[0]);
+                Assert.Equal(shared, Settings.MPMMAppDataPath);
+                Assert.True(File.Exists(Path.Combine(shared, "MPMMUser.dat")));
+                Assert.False(File.Exists(local));
+            }
+            finally
+            {
+                File.Delete(dll);
+            }
+        }
+
+        [Fact]
         public void ClientDllSetsAStandaloneDatabaseAside()
         {
             string dll = ExeSide("MPMMClient.dll");
