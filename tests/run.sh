@@ -2,7 +2,7 @@
 # Builds the program, the stand-ins and the tests, then runs the tests under Mono and Xvfb.
 set -eu
 cd "$(dirname "$0")/.."
-dotnet build tests/MPMM.Tests.csproj -nologo -v q
+dotnet build tests/MPMM.Tests.csproj -nologo -v q -clp:ErrorsOnly
 # The runner is copied beside MPMM.exe so that Application.ExecutablePath, which the program reads
 # to find its template database, stylesheets and data source files, points there.
 out_dir=tests/bin/Debug/net48
