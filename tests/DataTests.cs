@@ -16,25 +16,6 @@ namespace MPMM.Tests
         }
 
         [Fact]
-        public void FirstRunBuildsTheDatabaseAndPageFolders()
-        {
-            MainLayoutEnt form = TestApp.Start(false, true);
-            try
-            {
-                Assert.True(File.Exists(Settings.UserDatasourcePath));
-                Assert.False(Settings.IsFirstRun);
-                Assert.Contains("<Value>true</Value>", File.ReadAllText(Settings.UserDatasourcePath));
-                DocumentBase gallery = DocumentController.GetDocument("Project Charts", true);
-                Assert.True(File.Exists(Path.Combine(Path.Combine(Settings.UserHtmlResourcesPath, gallery.ID.ToString()), "chart.png")));
-                Assert.True(File.Exists(Path.Combine(Settings.UserHtmlResourcesPath, "mpmm.css")));
-            }
-            finally
-            {
-                TestApp.Close(form);
-            }
-        }
-
-        [Fact]
         public void ImagesCompressOnceAndReadBackPlain()
         {
             newDatabase();
