@@ -1,8 +1,24 @@
 using System;
+using System.Diagnostics;
 using System.Windows.Forms;
-using Ixbeto.MPMM.Config;
 
 namespace Ixbeto.MPMM.UI
 {
-    public class Browser { public static void Launch(string url) { } }
+    public class Browser
+    {
+        /// <summary>
+        /// Opens a web or mail address with the system's handler (Mono uses xdg-open).
+        /// </summary>
+        public static void Launch(string url)
+        {
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("No program was found to open " + url + ".", "MPMM", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+    }
 }

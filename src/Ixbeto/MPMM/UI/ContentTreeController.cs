@@ -2,7 +2,16 @@ namespace Ixbeto.MPMM.UI
 {
     public class ContentTreeController
     {
-        public static void Init(ContentTree tree) { }
-        public static void RemoveDocument(DocumentBase doc, bool deleteFromDB) { }
+        private static ContentTree _tree;
+
+        public static void Init(ContentTree tree)
+        {
+            _tree = tree;
+        }
+
+        public static void RemoveDocument(DocumentBase doc, bool deleteFromDB)
+        {
+            _tree.RemoveDocument(doc, deleteFromDB);
+        }
     }
 }
