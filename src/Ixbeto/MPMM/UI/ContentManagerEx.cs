@@ -32,7 +32,7 @@ namespace Ixbeto.MPMM.UI
 
         private static readonly Regex _skip = new Regex(@"<!--.*?-->|<(head|script|style|title)\b.*?</\1\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex _tag = new Regex(@"<(/?)(\w+)([^>]*)>");
-        private static readonly Regex _href = new Regex("href\\s*=\\s*[\"']?([^\"'\\s>]+)", RegexOptions.IgnoreCase);
+        private static readonly Regex _href = new Regex("href\\s*=\\s*(?:\"([^\"]*)\"|'([^']*)'|([^\\s>]+))", RegexOptions.IgnoreCase);
         private static readonly Regex _space = new Regex(@"\s+");
         private const string BlockTags = " p div h1 h2 h3 h4 h5 h6 ul ol table ";
         private const string LineTags = " br tr li ";
@@ -285,7 +285,7 @@ namespace Ixbeto.MPMM.UI
                 else if (name == " a " && !closing)
                 {
                     Match h = _href.Match(m.Groups[3].Value);
-                    href = h.Success ? h.Groups[1].Value : null;
+                    href = h.Success ? h.Groups[1].Value + h.Groups[2].Value + h.Groups[3].Value : null;
                     linkStart = text.Length;
                 }
                 else if (BlockTags.IndexOf(name) >= 0)

@@ -102,6 +102,11 @@ namespace Ixbeto.MPMM.UI
         private void selectAndOpen(TreeNode node)
         {
             SelectedNode = node;
+            raiseSelected(node);
+        }
+
+        private void raiseSelected(TreeNode node)
+        {
             if (ContentSelected != null)
                 ContentSelected(new ContentSelectedEventArgs(((ContentNode)node).NodeContent));
         }
@@ -117,8 +122,19 @@ namespace Ixbeto.MPMM.UI
         protected override void OnAfterSelect(TreeViewEventArgs e)
         {
             base.OnAfterSelect(e);
-            if ((e.Action == TreeViewAction.ByMouse || e.Action == TreeViewAction.ByKeyboard || _byKeyboard) && ContentSelected != null)
-                ContentSelected(new ContentSelectedEventArgs(((ContentNode)e.Node).NodeContent));
+            if (e.Action == TreeViewAction.ByKeyboard || _byKeyboard)
+                raiseSelected(e.Node);
+        }
+
+        /// <summary>
+        /// A click on a page's label opens it, even when the node was already selected (Mono
+        /// selects the first node when the tree gets the focus).
+        /// </summary>
+        protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
+        {
+            base.OnNodeMouseClick(e);
+            if (e.Button == MouseButtons.Left && e.Node.Bounds.Contains(e.X, e.Y))
+                raiseSelected(e.Node);
         }
 
         protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
@@ -345,7 +361,7 @@ namespace Ixbeto.MPMM.UI
         private void addAndOpen(Document doc)
         {
             AddDocument(doc);
-            selectAndOpen(SelectedNode);
+            raiseSelected(SelectedNode);
         }
 
         public void UpdateNodeIcon(Document doc)

@@ -12,7 +12,6 @@ namespace Ixbeto.MPMM.UI
         {
             this.BackgroundImageLayout = ImageLayout.Stretch;
             this.Font = new Font("Arial", 8.25F, FontStyle.Bold);
-            this.ForeColor = Color.White;
         }
 
         public Image ContainerBackgroundImage { get { return BackgroundImage; } set { BackgroundImage = value; } }
