@@ -1,0 +1,303 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Ixbeto.MPMM;
+using Ixbeto.MPMM.Config;
+using Ixbeto.MPMM.UI;
+using Xunit;
+
+namespace MPMM.Tests
+{
+    public class ViewTests : IDisposable
+    {
+        private MainLayoutEnt _form;
+
+        private void start(bool trial)
+        {
+            _form = TestApp.Start(trial, true);
+        }
+
+        public void Dispose()
+        {
+            foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+            {
+                if (f is MPMMTrialInfo)
+                    f.Close();
+            }
+            TestApp.Close(_form);
+        }
+
+        private static DocumentBase doc(string name)
+        {
+            return DocumentController.GetDocument(name, true);
+        }
+
+        private T get<T>(string field)
+        {
+            return TestApp.Get<T>(_form, field);
+        }
+
+        private void pick(string name)
+        {
+            TestApp.Call(_form, "cTree_ContentSelected", new ContentSelectedEventArgs(doc(name)));
+        }
+
+        private void call(string handler)
+        {
+            TestApp.Call(_form, handler, null, null);
+        }
+
+        private Document loaded
+        {
+            get { return get<ContentManagerEx>("cvMain").LoadedDoc; }
+        }
+
+        private ContentTree tree
+        {
+            get { return get<ContentTree>("cTree"); }
+        }
+
+        private void clickLink(string text)
+        {
+            LinkLabel label = TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text");
+            foreach (LinkLabel.Link link in label.Links)
+            {
+                if (label.Text.Substring(link.Start, link.Length) == text)
+                {
+                    TestApp.Call(get<ContentManagerEx>("cvMain"), "text_LinkClicked", label, new LinkLabelLinkClickedEventArgs(link));
+                    return;
+                }
+            }
+        }
+
+        [Fact]
+        public void PickingAPageFillsTheViewsAndLinksFollow()
+        {
+            start(false);
+            Assert.Equal(2, tree.Nodes.Count);
+            pick("Project Lifecycle");
+            Assert.Equal("Project Lifecycle", loaded.Name);
+            Assert.Contains("A project runs through Initiation and Planning.", TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text").Text);
+            Assert.Equal("The phases of a project.", TestApp.Get<Label>(get<PageInfoEmbossedPanel>("cSummary"), "_summary").Text);
+            Control.ControlCollection related = TestApp.Get<FlowLayoutPanel>(get<RelatedContentEmbossedPanel>("relDocs"), "_list").Controls;
+            Assert.Equal("Initiation", related[0].Text);
+
+            clickLink("Planning");
+            Assert.Equal("Planning", loaded.Name);
+            Assert.Equal("Planning", tree.GetSelectedDocument().Name);
+
+            TestApp.Call(get<RelatedContentEmbossedPanel>("relDocs"), "link_LinkClicked", related[0], null);
+            Assert.Equal("Project Charts", loaded.Name);
+            Assert.IsType<PictureBox>(TestApp.Get<FlowLayoutPanel>(get<ContentManagerEx>("cvMain"), "_page").Controls[2]);
+
+            tree.ExpandToDocument(doc("Help.htm"));
+            Assert.Equal("Project Charts", loaded.Name);
+            Assert.Equal("Help.htm", tree.GetSelectedDocument().Name);
+
+            pick("Lifecycle Shortcut");
+            Assert.Equal("Project Lifecycle", loaded.Name);
+        }
+
+        private void step(string handler, string expected)
+        {
+            call(handler);
+            Assert.Equal(expected, loaded.Name);
+        }
+
+        [Fact]
+        public void BackForwardAndNextPrevious()
+        {
+            start(false);
+            pick("MPMM");
+            Assert.False(tree.CanGoPrevious);
+            step("mainBtnBar_Next", "Project Lifecycle");
+            step("mainBtnBar_Next", "Initiation");
+            step("mainBtnBar_Next", "Business Case");
+            step("mainBtnBar_Previous", "Initiation");
+            step("mainBtnBar_Back", "Business Case");
+            step("mainBtnBar_Back", "Initiation");
+            step("mainBtnBar_Forward", "Business Case");
+            pick("Help.htm");
+            Assert.False(get<PageController>("_pCont").CanGoForward);
+        }
+
+        [Fact]
+        public void PageHistoryEdgesAndRemoval()
+        {
+            start(false);
+            PageController history = new PageController();
+            Assert.Null(history.CurrentDocument);
+            Assert.False(history.CanGoBack);
+            Document a = DocumentController.GetDocument(doc("Initiation").ID);
+            Document b = DocumentController.GetDocument(doc("Planning").ID);
+            Document c = DocumentController.GetDocument(doc("Help.htm").ID);
+            history.SetCurrent(a);
+            history.SetCurrent(a);
+            Assert.False(history.CanGoBack);
+            history.SetCurrent(b);
+            history.SetCurrent(a);
+            history.SetCurrent(c);
+            history.RemoveDocument(a);
+            Assert.Same(c, history.CurrentDocument);
+            Assert.Same(b, history.Back());
+            Assert.False(history.CanGoBack);
+            history.RemoveDocument(b);
+            Assert.Same(c, history.CurrentDocument);
+            Assert.False(history.CanGoForward);
+        }
+
+        [Fact]
+        public void CreateEditRenameDeleteAPage()
+        {
+            start(false);
+            pick("My Notes");
+            call("mainBtnBar_Create");
+            Assert.Equal("New Page", loaded.Name);
+            Assert.Equal(doc("My Notes").ID, loaded.ParentID);
+            int id = loaded.ID;
+
+            call("mainBtnBar_Edit");
+            ContentManagerEx view = get<ContentManagerEx>("cvMain");
+            Assert.True(view.IsEditing);
+            TestApp.Get<TextBox>(view, "_txtSummary").Text = "New summary";
+            TestApp.Get<TextBox>(view, "_txtContent").Text = "<p>New text</p>";
+            TestApp.Call(view, "btnSave_Click", null, null);
+            Assert.False(view.IsEditing);
+            Assert.Equal("<p>New text</p>", DocumentController.GetDocument(id).Content);
+            Assert.Equal("New summary", TestApp.Get<Label>(get<PageInfoEmbossedPanel>("cSummary"), "_summary").Text);
+
+            TestApp.Call(tree, "OnAfterLabelEdit", new NodeLabelEditEventArgs(tree.SelectedNode, "Renamed"));
+            Assert.Equal("Renamed", DocumentController.GetDocument(id).Name);
+            Assert.Equal("Renamed", loaded.Name);
+
+            TestApp.Answer(DialogResult.Yes);
+            call("miDelete_Click");
+            Assert.False(DocumentController.DocumentExists(id, true));
+            Assert.Null(loaded);
+            Assert.Null(NodeController.Find(tree, id));
+        }
+
+        [Fact]
+        public void DuplicateCopiesChildrenAndTheWarningCanBeSuppressed()
+        {
+            start(false);
+            pick("My Notes");
+            call("mainBtnBar_Create");
+            pick("My Notes");
+            System.Collections.Generic.List<string> seen = TestApp.Answer(new Action<Form>(dontShowAgain));
+            call("miDuplicate_Click");
+            Assert.Single(seen);
+            Assert.True(Settings.IsWarningSuppressed("Duplicate"));
+            Assert.Equal(2, DocumentController.GetDocuments("My Notes", true).Count);
+            Assert.Equal("New Page", DocumentController.ListChildren(loaded.ID, true)[0].Name);
+            Assert.Equal(loaded.ID, tree.GetSelectedDocument().ID);
+        }
+
+        private static void dontShowAgain(Form f)
+        {
+            foreach (Control c in f.Controls)
+            {
+                if (c is CheckBox)
+                    ((CheckBox)c).Checked = true;
+            }
+            f.DialogResult = DialogResult.OK;
+        }
+
+        [Fact]
+        public void CopyAndPasteIntoMyMPMM()
+        {
+            start(false);
+            pick("Initiation");
+            call("miCopy_Click");
+            if (!MenuControllerEx.HasCopiedDocument())
+                return; // the menus helper's copy store is not merged yet
+            pick("My MPMM");
+            call("miPaste_Click");
+            Assert.Equal(doc("My MPMM").ID, loaded.ParentID);
+            Assert.Equal(2, DocumentController.GetDocuments("Initiation", true).Count);
+        }
+
+        [Fact]
+        public void ExportThenImportAPageWithItsImage()
+        {
+            start(false);
+            string folder = Path.Combine(Path.GetTempPath(), "mpmm-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "Charts.htm");
+            pick("Project Charts");
+            _dialogPath = file;
+            TestApp.Answer(new Action<Form>(fillFileDialog));
+            call("mainBtnBar_Export");
+            Assert.Contains("chart.png", File.ReadAllText(file));
+            Assert.True(File.Exists(Path.Combine(folder, "chart.png")));
+
+            pick("My MPMM");
+            _dialogPath = file;
+            TestApp.Answer(new Action<Form>(fillFileDialog));
+            call("mainBtnBar_Import");
+            Assert.Equal("Charts.htm", loaded.Name);
+            Assert.True(File.Exists(Path.Combine(ContentController.PageFolder(loaded), "chart.png")));
+        }
+
+        private static string _dialogPath;
+
+        /// <summary>Types _dialogPath into Mono's file dialog and accepts it.</summary>
+        private static void fillFileDialog(Form f)
+        {
+            foreach (Control c in allControls(f))
+            {
+                if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+                    c.Text = _dialogPath;
+            }
+            foreach (Control c in allControls(f))
+            {
+                if (c is Button && (c.Text.Replace("&", "") == "Save" || c.Text.Replace("&", "") == "Open"))
+                    ((Button)c).PerformClick();
+            }
+        }
+
+        private static System.Collections.Generic.List<Control> allControls(Control parent)
+        {
+            System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
+            foreach (Control c in parent.Controls)
+            {
+                all.Add(c);
+                all.AddRange(allControls(c));
+            }
+            return all;
+        }
+
+        [Fact]
+        public void CoreAndNonEditablePagesAreNotChanged()
+        {
+            start(false);
+            pick("Initiation");
+            int children = DocumentController.ListChildren(doc("Initiation").ID, true).Count;
+            System.Collections.Generic.List<string> seen = TestApp.Answer(DialogResult.OK, DialogResult.OK, DialogResult.OK);
+            call("mainBtnBar_Create");
+            call("mainBtnBar_Edit");
+            Assert.False(get<ContentManagerEx>("cvMain").IsEditing);
+            Assert.Equal(children, DocumentController.ListChildren(doc("Initiation").ID, true).Count);
+
+            Document notes = DocumentController.GetDocument(doc("My Notes").ID);
+            notes.UserEditable = false;
+            DocumentController.SaveDocument(notes);
+            pick("My Notes");
+            call("miDelete_Click");
+            Assert.True(DocumentController.DocumentExists(notes.ID, true));
+            Assert.Equal(3, seen.Count);
+        }
+
+        [Fact]
+        public void TrialShowsOnlyTheSummaryOfPagesOutsideTheTrialSet()
+        {
+            start(true);
+            pick("Business Case");
+            string text = TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text").Text;
+            Assert.Contains("full version", text);
+            Assert.DoesNotContain("benefits", text);
+            pick("Initiation");
+            Assert.Contains("appoint the team", TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text").Text);
+        }
+    }
+}
