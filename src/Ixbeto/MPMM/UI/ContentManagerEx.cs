@@ -93,7 +93,9 @@ namespace Ixbeto.MPMM.UI
             this._page.Resize += new EventHandler(this.page_Resize);
             this._title.Font = new Font("Arial", 14F, FontStyle.Bold);
             this._title.ForeColor = Color.FromArgb(40, 63, 133);
+            this._title.UseMnemonic = false;
             this._text.Font = new Font("Arial", 10F);
+            this._text.UseMnemonic = false;
             this._text.LinkClicked += new LinkLabelLinkClickedEventHandler(this.text_LinkClicked);
             this._edit.Dock = DockStyle.Fill;
             this._edit.Visible = false;

@@ -217,7 +217,7 @@ namespace Ixbeto.MPMM.UI
             if (!Settings.IsWarningSuppressed("Duplicate"))
             {
                 OptionalWarning warning = new OptionalWarning("Duplicate Page", "The page \"" + node.NodeContent.Name + "\" and the pages below it will be copied.");
-                if (warning.ShowDialog() != DialogResult.OK)
+                if (warning.ShowDialog(FindForm()) != DialogResult.OK)
                     return;
                 if (warning.DontShowAgain)
                     Settings.SuppressWarning("Duplicate");

@@ -88,6 +88,7 @@ namespace Ixbeto.MPMM.UI
             {
                 LinkLabel link = new LinkLabel();
                 link.AutoSize = true;
+                link.UseMnemonic = false;
                 link.Text = related.Name;
                 link.Tag = related;
                 link.LinkClicked += new LinkLabelLinkClickedEventHandler(this.link_LinkClicked);
@@ -120,6 +121,7 @@ namespace Ixbeto.MPMM.UI
         {
             this._summary = new Label();
             this._summary.Padding = new Padding(4);
+            this._summary.UseMnemonic = false;
             this.AddBody(this._summary);
         }
 
