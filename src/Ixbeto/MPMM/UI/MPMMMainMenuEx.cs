@@ -61,6 +61,7 @@ namespace Ixbeto.MPMM.UI
             MPMMRelatedTopicsMenuItem = addItem(miView, "&Related Topics");
             miDocIndex = addItem(miView, "Document &Index...");
             miView.DropDownOpening += new EventHandler(this.miView_DropDownOpening);
+            ((ToolStripDropDownMenu)miView.DropDown).ShowCheckMargin = true;
             FavouritesMenu = addMenu("F&avourites");
             miAddToFavourites = addItem(FavouritesMenu, "&Add to Favourites");
             miOrganizeFavourites = addItem(FavouritesMenu, "&Organize Favourites...");

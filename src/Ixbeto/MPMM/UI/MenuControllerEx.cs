@@ -50,7 +50,7 @@ namespace Ixbeto.MPMM.UI
         }
 
         /// <summary>
-        /// Lists the methodology's name (a header), its root page and the pages below the root,
+        /// Lists the methodology's long name (a header), its root page and the pages below the root,
         /// unless the menu shows that methodology already.
         /// </summary>
         internal static void LoadPageItems(Methodology methodology)
@@ -59,7 +59,7 @@ namespace Ixbeto.MPMM.UI
                 return;
             _pagesMethodologyID = methodology.ID;
             clearFrom(_menu.MPMMMenu, FixedMPMMItems);
-            MPMMMenuItemEx header = addPageItem(_menu.MPMMMenu, methodology.Name, -1);
+            MPMMMenuItemEx header = addPageItem(_menu.MPMMMenu, methodology.LongName, -1);
             header.Font = new Font(header.Font, FontStyle.Bold);
             DocumentBaseCollection docs = DocumentController.ListDocuments(methodology.ID, true);
             if (docs.Count == 0)

@@ -23,13 +23,11 @@ namespace Ixbeto.MPMM.UI
             this.btnCancel = new Button();
             this.SuspendLayout();
             this.ClientSize = new System.Drawing.Size(300, 100);
-            this.btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.btnOK.Location = new System.Drawing.Point(132, 65);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(75, 23);
             this.btnOK.Text = "OK";
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            this.btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.btnCancel.DialogResult = DialogResult.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(213, 65);
             this.btnCancel.Name = "btnCancel";
@@ -45,6 +43,16 @@ namespace Ixbeto.MPMM.UI
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Puts OK and Cancel at the bottom right of the size the dialogue chose.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            btnOK.Location = new System.Drawing.Point(ClientSize.Width - 168, ClientSize.Height - 35);
+            btnCancel.Location = new System.Drawing.Point(ClientSize.Width - 87, ClientSize.Height - 35);
+            base.OnLoad(e);
         }
 
         /// <summary>
