@@ -82,9 +82,9 @@ namespace MPMM.Tests
             ShowSettings settings = options(form);
             TestApp.Get<TrackBar>(settings, "spinHistory").Value = 1;
             press(settings, "btnClose_Click");
-            Assert.Equal(1, recent.Count);
+            Assert.Single(recent);
             click(form, "miTutorial_Click");
-            Assert.Equal(1, recent.Count);
+            Assert.Single(recent);
             TestApp.Close(form);
             Assert.StartsWith(id("Tutorial.htm") + "|", Settings.UserRecentPages);
             Assert.Single(Settings.UserRecentPages.Trim().Split('\n'));
