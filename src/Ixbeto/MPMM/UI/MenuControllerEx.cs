@@ -11,8 +11,8 @@ namespace Ixbeto.MPMM.UI
     /// <summary>
     /// Fills the MPMM menu (Introduction, Recent Pages, the methodology's top pages) and the
     /// favourites items, and holds the copied page. Recent pages and favourites are kept in
-    /// Settings as lines of "documentID|methodologyID|name|methodologyName", newest or first
-    /// first.
+    /// Settings as lines of "documentID|methodologyID|name|methodologyName" (recent pages newest
+    /// first).
     /// </summary>
     public class MenuControllerEx
     {
@@ -35,7 +35,6 @@ namespace Ixbeto.MPMM.UI
             DocumentBase intro = DocumentController.GetDocumentByMethodology("Free Trial.htm", Settings.MyMPMM_MethodologyID, true);
             if (intro == null)
                 intro = DocumentController.GetDocumentByMethodology("Free Trial.htm", Settings.SystemMethodologyID, true);
-            _menu.MPMMMenu.DropDownItems.Clear();
             _miIntroduction = addPageItem(_menu.MPMMMenu, "&Introduction", intro == null ? -1 : intro.ID);
             _miIntroduction.Visible = intro != null;
             _miRecentPages = new QMenuItem("&Recent Pages");
@@ -44,9 +43,7 @@ namespace Ixbeto.MPMM.UI
             _recentPages = ParseEntries(Settings.UserRecentPages);
             TrimRecentPagesMenu();
             SetUpFavouritesMenu();
-            Methodology methodology = MethodologyController.GetMethodology(Settings.DefaultMethodologyID, true);
-            if (methodology != null)
-                LoadPageItems(methodology);
+            LoadPageItems(MethodologyController.GetMethodology(Settings.DefaultMethodologyID, true));
         }
 
         /// <summary>
@@ -55,7 +52,7 @@ namespace Ixbeto.MPMM.UI
         /// </summary>
         internal static void LoadPageItems(Methodology methodology)
         {
-            if (_menu == null || methodology.ID == _pagesMethodologyID)
+            if (methodology.ID == _pagesMethodologyID)
                 return;
             _pagesMethodologyID = methodology.ID;
             clearFrom(_menu.MPMMMenu, FixedMPMMItems);
