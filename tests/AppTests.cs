@@ -173,7 +173,7 @@ namespace MPMM.Tests
             about.Show();
             try
             {
-                Assert.Equal("MPMM Enterprise - Trial Version", TestApp.Get<Label>(about, "lblProductName").Text);
+                Assert.Equal(Application.ProductName + " - Trial Version", TestApp.Get<Label>(about, "lblProductName").Text);
                 Assert.Equal("S-42", TestApp.Get<Label>(about, "lblSerialNumber").Text);
                 Assert.Equal("[Not registered]", TestApp.Get<Label>(about, "lblRegInfo").Text);
                 Assert.True(TestApp.Get<Button>(about, "btnRegister").Visible);
