@@ -57,9 +57,14 @@ namespace MPMM.Tests
             get { return get<ContentTree>("cTree"); }
         }
 
+        private LinkLabel pageText
+        {
+            get { return TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text"); }
+        }
+
         private void clickLink(string text)
         {
-            LinkLabel label = TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text");
+            LinkLabel label = pageText;
             foreach (LinkLabel.Link link in label.Links)
             {
                 if (label.Text.Substring(link.Start, link.Length) == text)
@@ -77,7 +82,7 @@ namespace MPMM.Tests
             Assert.Equal(2, tree.Nodes.Count);
             pick("Project Lifecycle");
             Assert.Equal("Project Lifecycle", loaded.Name);
-            Assert.Contains("A project runs through Initiation and Planning.", TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text").Text);
+            Assert.Contains("A project runs through Initiation and Planning.", pageText.Text);
             Assert.Equal("The phases of a project.", TestApp.Get<Label>(get<PageInfoEmbossedPanel>("cSummary"), "_summary").Text);
             Control.ControlCollection related = TestApp.Get<FlowLayoutPanel>(get<RelatedContentEmbossedPanel>("relDocs"), "_list").Controls;
             Assert.Equal("Initiation", related[0].Text);
@@ -105,7 +110,7 @@ namespace MPMM.Tests
         }
 
         [Fact]
-        public void BackForwardAndNextPrevious()
+        public void BackForwardNextPreviousAndTreeRules()
         {
             start(false);
             pick("MPMM");
@@ -119,6 +124,13 @@ namespace MPMM.Tests
             step("mainBtnBar_Forward", "Business Case");
             pick("Help.htm");
             Assert.False(get<PageController>("_pCont").CanGoForward);
+
+            Settings.DisplayOneTreeviewBranch = true;
+            tree.Nodes[1].Expand();
+            Assert.False(tree.Nodes[0].IsExpanded);
+            MethodologyController.SetHidden(Settings.MyMPMM_MethodologyID, true);
+            tree.LoadUpInitialNodes();
+            Assert.Single(tree.Nodes);
         }
 
         [Fact]
@@ -293,11 +305,11 @@ namespace MPMM.Tests
         {
             start(true);
             pick("Business Case");
-            string text = TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text").Text;
+            string text = pageText.Text;
             Assert.Contains("full version", text);
             Assert.DoesNotContain("benefits", text);
             pick("Initiation");
-            Assert.Contains("appoint the team", TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text").Text);
+            Assert.Contains("appoint the team", pageText.Text);
         }
     }
 }
