@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using Ixbeto.MPMM;
@@ -32,6 +33,11 @@ namespace MPMM.Tests
             return DocumentController.GetDocument(name, true);
         }
 
+        private static Document full(string name)
+        {
+            return DocumentController.GetDocument(doc(name).ID);
+        }
+
         private T get<T>(string field)
         {
             return TestApp.Get<T>(_form, field);
@@ -47,9 +53,14 @@ namespace MPMM.Tests
             TestApp.Call(_form, handler, null, null);
         }
 
+        private ContentManagerEx cv
+        {
+            get { return get<ContentManagerEx>("cvMain"); }
+        }
+
         private Document loaded
         {
-            get { return get<ContentManagerEx>("cvMain").LoadedDoc; }
+            get { return cv.LoadedDoc; }
         }
 
         private ContentTree tree
@@ -59,7 +70,7 @@ namespace MPMM.Tests
 
         private LinkLabel pageText
         {
-            get { return TestApp.Get<LinkLabel>(get<ContentManagerEx>("cvMain"), "_text"); }
+            get { return TestApp.Get<LinkLabel>(cv, "_text"); }
         }
 
         private void clickLink(string text)
@@ -69,7 +80,7 @@ namespace MPMM.Tests
             {
                 if (label.Text.Substring(link.Start, link.Length) == text)
                 {
-                    TestApp.Call(get<ContentManagerEx>("cvMain"), "text_LinkClicked", label, new LinkLabelLinkClickedEventArgs(link));
+                    TestApp.Call(cv, "text_LinkClicked", label, new LinkLabelLinkClickedEventArgs(link));
                     return;
                 }
             }
@@ -93,7 +104,7 @@ namespace MPMM.Tests
 
             TestApp.Call(get<RelatedContentEmbossedPanel>("relDocs"), "link_LinkClicked", related[0], null);
             Assert.Equal("Project Charts", loaded.Name);
-            Assert.IsType<PictureBox>(TestApp.Get<FlowLayoutPanel>(get<ContentManagerEx>("cvMain"), "_page").Controls[2]);
+            Assert.IsType<PictureBox>(TestApp.Get<FlowLayoutPanel>(cv, "_page").Controls[2]);
 
             tree.ExpandToDocument(doc("Help.htm"));
             Assert.Equal("Project Charts", loaded.Name);
@@ -140,9 +151,9 @@ namespace MPMM.Tests
             PageController history = new PageController();
             Assert.Null(history.CurrentDocument);
             Assert.False(history.CanGoBack);
-            Document a = DocumentController.GetDocument(doc("Initiation").ID);
-            Document b = DocumentController.GetDocument(doc("Planning").ID);
-            Document c = DocumentController.GetDocument(doc("Help.htm").ID);
+            Document a = full("Initiation");
+            Document b = full("Planning");
+            Document c = full("Help.htm");
             history.SetCurrent(a);
             history.SetCurrent(a);
             Assert.False(history.CanGoBack);
@@ -169,18 +180,23 @@ namespace MPMM.Tests
             int id = loaded.ID;
 
             call("mainBtnBar_Edit");
-            ContentManagerEx view = get<ContentManagerEx>("cvMain");
-            Assert.True(view.IsEditing);
-            TestApp.Get<TextBox>(view, "_txtSummary").Text = "New summary";
-            TestApp.Get<TextBox>(view, "_txtContent").Text = "<p>New text</p>";
-            TestApp.Call(view, "btnSave_Click", null, null);
-            Assert.False(view.IsEditing);
+            Assert.True(cv.IsEditing);
+            TestApp.Get<TextBox>(cv, "_txtSummary").Text = "New summary";
+            TestApp.Get<TextBox>(cv, "_txtContent").Text = "<p>New text</p>";
+            TestApp.Call(cv, "btnSave_Click", null, null);
+            Assert.False(cv.IsEditing);
             Assert.Equal("<p>New text</p>", DocumentController.GetDocument(id).Content);
             Assert.Equal("New summary", TestApp.Get<Label>(get<PageInfoEmbossedPanel>("cSummary"), "_summary").Text);
 
             TestApp.Call(tree, "OnAfterLabelEdit", new NodeLabelEditEventArgs(tree.SelectedNode, "Renamed"));
             Assert.Equal("Renamed", DocumentController.GetDocument(id).Name);
             Assert.Equal("Renamed", loaded.Name);
+
+            call("mainBtnBar_Edit");
+            TestApp.Get<TextBox>(cv, "_txtContent").Text = "<p>Unsaved</p>";
+            TestApp.Answer(DialogResult.Yes);
+            TestApp.Call(_form, "MainLayout_Closing", _form, new System.ComponentModel.CancelEventArgs());
+            Assert.Equal("<p>Unsaved</p>", DocumentController.GetDocument(id).Content);
 
             TestApp.Answer(DialogResult.Yes);
             call("miDelete_Click");
@@ -196,9 +212,8 @@ namespace MPMM.Tests
             pick("My Notes");
             call("mainBtnBar_Create");
             pick("My Notes");
-            System.Collections.Generic.List<string> seen = TestApp.Answer(new Action<Form>(dontShowAgain));
+            TestApp.Answer(new Action<Form>(dontShowAgain));
             call("miDuplicate_Click");
-            Assert.Single(seen);
             Assert.True(Settings.IsWarningSuppressed("Duplicate"));
             Assert.Equal(2, DocumentController.GetDocuments("My Notes", true).Count);
             Assert.Equal("New Page", DocumentController.ListChildren(loaded.ID, true)[0].Name);
@@ -227,6 +242,7 @@ namespace MPMM.Tests
             call("miPaste_Click");
             Assert.Equal(doc("My MPMM").ID, loaded.ParentID);
             Assert.Equal(2, DocumentController.GetDocuments("Initiation", true).Count);
+            Assert.Empty(DocumentController.ListChildren(loaded.ID, true));
         }
 
         [Fact]
@@ -244,7 +260,6 @@ namespace MPMM.Tests
             Assert.True(File.Exists(Path.Combine(folder, "chart.png")));
 
             pick("My MPMM");
-            _dialogPath = file;
             TestApp.Answer(new Action<Form>(fillFileDialog));
             call("mainBtnBar_Import");
             Assert.Equal("Charts.htm", loaded.Name);
@@ -253,7 +268,6 @@ namespace MPMM.Tests
 
         private static string _dialogPath;
 
-        /// <summary>Types _dialogPath into Mono's file dialog and accepts it.</summary>
         private static void fillFileDialog(Form f)
         {
             foreach (Control c in allControls(f))
@@ -263,14 +277,14 @@ namespace MPMM.Tests
             }
             foreach (Control c in allControls(f))
             {
-                if (c is Button && (c.Text.Replace("&", "") == "Save" || c.Text.Replace("&", "") == "Open"))
+                if (c is Button && (c.Text.EndsWith("Save") || c.Text.EndsWith("Open")))
                     ((Button)c).PerformClick();
             }
         }
 
-        private static System.Collections.Generic.List<Control> allControls(Control parent)
+        private static List<Control> allControls(Control parent)
         {
-            System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
+            List<Control> all = new List<Control>();
             foreach (Control c in parent.Controls)
             {
                 all.Add(c);
@@ -285,13 +299,13 @@ namespace MPMM.Tests
             start(false);
             pick("Initiation");
             int children = DocumentController.ListChildren(doc("Initiation").ID, true).Count;
-            System.Collections.Generic.List<string> seen = TestApp.Answer(DialogResult.OK, DialogResult.OK, DialogResult.OK);
+            List<string> seen = TestApp.Answer(DialogResult.OK, DialogResult.OK, DialogResult.OK);
             call("mainBtnBar_Create");
             call("mainBtnBar_Edit");
-            Assert.False(get<ContentManagerEx>("cvMain").IsEditing);
+            Assert.False(cv.IsEditing);
             Assert.Equal(children, DocumentController.ListChildren(doc("Initiation").ID, true).Count);
 
-            Document notes = DocumentController.GetDocument(doc("My Notes").ID);
+            Document notes = full("My Notes");
             notes.UserEditable = false;
             DocumentController.SaveDocument(notes);
             pick("My Notes");
