@@ -6,7 +6,6 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Ixbeto.MPMM.Config;
 
 namespace Ixbeto.MPMM.UI
 {
@@ -171,7 +170,7 @@ namespace Ixbeto.MPMM.UI
                 showHtml(doc.Content);
                 foreach (string name in DocumentImageController.ListNamesForDocument(doc))
                 {
-                    string path = Path.Combine(Path.Combine(Settings.UserHtmlResourcesPath, doc.ID.ToString()), name);
+                    string path = Path.Combine(ContentController.PageFolder(doc), name);
                     if (File.Exists(path))
                     {
                         PictureBox picture = new PictureBox();
