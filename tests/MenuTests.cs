@@ -37,10 +37,9 @@ namespace MPMM.Tests
             return DocumentController.GetDocument(pageName, true).ID;
         }
 
-        // Mono's Visible is false on a form never shown: the panel's own flag.
         private static bool shown(MainLayoutEnt form, string panel)
         {
-            return TestApp.Get<bool>(TestApp.Get<Panel>(form, panel), "is_visible");
+            return TestApp.Get<Panel>(form, panel).Visible;
         }
 
         private static ShowSettings options(MainLayoutEnt form)
