@@ -85,11 +85,6 @@ namespace Qios.DevSuite.Components
         {
         }
 
-        public ToolStripItemCollection MenuItems
-        {
-            get { return DropDownItems; }
-        }
-
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);

@@ -187,6 +187,53 @@ namespace MPMM.Tests
             }
         }
 
+        [Fact]
+        public void SaveAsCopiesThePageWithItsChildren()
+        {
+            MainLayoutEnt form = TestApp.Start(false, true);
+            try
+            {
+                TestApp.Call(form, "bindContent", DocumentController.GetDocument("Project Lifecycle", true).ID);
+                TestApp.Answer(new Action<Form>(fillSaveAs));
+                TestApp.Call(form, "miSaveAs_Click", null, null);
+                DocumentBase copy = DocumentController.GetDocumentByMethodology("Lifecycle Plan", Settings.MyMPMM_MethodologyID, true);
+                Assert.Equal(ContentType.Gallery, copy.DocumentType);
+                Assert.NotEmpty(DocumentController.ListChildren(copy.ID, true));
+            }
+            finally
+            {
+                TestApp.Close(form);
+            }
+        }
+
+        [Fact]
+        public void RegistrationLiftsTheTrialLimits()
+        {
+            MainLayoutEnt form = TestApp.Start(true, true);
+            try
+            {
+                Document page = DocumentController.GetDocument(DocumentController.GetDocument("Business Case", true).ID);
+                TestApp.Call(form, "bindContent", page.ID);
+                RegistrationEventArgs e = new RegistrationEventArgs(new Xheo.Licensing.ExtendedLicense(false, "S-2", "U", "O"));
+                TestApp.Call(form, "ss_RegistrationSuccessful", null, e);
+                Assert.DoesNotContain(" - Trial Version", form.Text);
+                Assert.False(TestApp.Get<ContentManagerEx>(form, "cvMain").IsTrial);
+                Assert.Equal(page.ID, TestApp.Get<ContentManagerEx>(form, "cvMain").LoadedDoc.ID);
+            }
+            finally
+            {
+                TestApp.Close(form);
+            }
+        }
+
+        private static void fillSaveAs(Form f)
+        {
+            TestApp.Get<TextBox>(f, "txtName").Text = "Lifecycle Plan";
+            TestApp.Get<ComboBox>(f, "cboType").SelectedItem = ContentType.Gallery;
+            TestApp.Get<CheckBox>(f, "chkCopyChildren").Checked = true;
+            TestApp.Call(f, "btnOK_Click", null, EventArgs.Empty);
+        }
+
         private static void showBannerAndClose(Form f)
         {
             TestApp.Call(f, "btnShowBanner_Click", TestApp.Get<Button>(f, "btnShowBanner"), EventArgs.Empty);
