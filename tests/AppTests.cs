@@ -226,6 +226,34 @@ namespace MPMM.Tests
             }
         }
 
+        [Fact]
+        public void CustomBannerShowsAtTheNextStartUntilRestored()
+        {
+            MainLayoutEnt form = TestApp.Start(false, true);
+            string jpg = Path.Combine(Settings.MPMMTempFilePath, "mine.jpg");
+            using (System.Drawing.Bitmap banner = new System.Drawing.Bitmap(20, 48))
+            {
+                banner.Save(jpg, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
+            ShowSettings sett = new ShowSettings(false, null);
+            TestApp.Answer(TestApp.Fill(jpg, "Open"), DialogResult.OK);
+            TestApp.Call(sett, "btnBranding_Click", null, EventArgs.Empty);
+            TestApp.Close(form);
+            form = TestApp.Start(false, false);
+            try
+            {
+                Assert.False(TestApp.Get<PictureBox>(form, "pbRightImage").Visible);
+                Assert.Equal(20, TestApp.Get<Panel>(form, "topPanel").BackgroundImage.Width);
+                TestApp.Answer(DialogResult.OK);
+                TestApp.Call(sett, "btnRestoreBanner_Click", null, EventArgs.Empty);
+                Assert.False(Settings.IsBrandingApplied);
+            }
+            finally
+            {
+                TestApp.Close(form);
+            }
+        }
+
         private static void fillSaveAs(Form f)
         {
             TestApp.Get<TextBox>(f, "txtName").Text = "Lifecycle Plan";

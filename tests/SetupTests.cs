@@ -12,40 +12,6 @@ namespace MPMM.Tests
 {
     public class SetupTests
     {
-        /// <summary>
-        /// Answers a dialog: puts the text in its text box (a file dialog's file-name box) and
-        /// clicks the named button.
-        /// </summary>
-        private class Filler
-        {
-            private string _text;
-            private string _button;
-
-            public Filler(string text, string button)
-            {
-                _text = text;
-                _button = button;
-            }
-
-            public void Fill(Form form)
-            {
-                Button button = null;
-                foreach (Control c in form.Controls)
-                {
-                    if (_text != null && (c is TextBox || c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown))
-                        c.Text = _text;
-                    if (c is Button && c.Text.Replace("&", "") == _button)
-                        button = (Button)c;
-                }
-                button.PerformClick();
-            }
-        }
-
-        private static Action<Form> Fill(string text, string button)
-        {
-            return new Action<Form>(new Filler(text, button).Fill);
-        }
-
         private static string ExeSide(string name)
         {
             return Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), name);
@@ -90,12 +56,12 @@ namespace MPMM.Tests
 
                 string shared = NewFolder();
                 string local = Settings.MPMMAppDataPath;
-                seen = TestApp.Answer(Fill(Path.Combine(shared, "none"), "OK"), DialogResult.OK);
+                seen = TestApp.Answer(TestApp.Fill(Path.Combine(shared, "none"), "OK"), DialogResult.OK);
                 Assert.True(StartAborts());
                 Assert.Equal("MPMM Database Location", seen[1]);
                 Assert.Equal(local, Settings.MPMMAppDataPath);
 
-                TestApp.Answer(Fill(shared, "OK"));
+                TestApp.Answer(TestApp.Fill(shared, "OK"));
                 Assert.False(StartAborts());
                 Assert.Equal(shared, Settings.MPMMAppDataPath);
                 Assert.True(File.Exists(Path.Combine(shared, "MPMMUser.dat")));
@@ -117,7 +83,7 @@ namespace MPMM.Tests
             try
             {
                 string shared = NewFolder();
-                List<string> seen = TestApp.Answer(DialogResult.Yes, Fill(shared, "OK"));
+                List<string> seen = TestApp.Answer(DialogResult.Yes, TestApp.Fill(shared, "OK"));
                 Assert.False(StartAborts());
                 Assert.Equal("Database upgrade", seen[0]);
                 Assert.Equal(shared, Settings.MPMMAppDataPath);
@@ -143,7 +109,7 @@ namespace MPMM.Tests
             try
             {
                 string chosen = NewFolder();
-                TestApp.Answer(Fill(chosen, "OK"));
+                TestApp.Answer(TestApp.Fill(chosen, "OK"));
                 Assert.False(StartAborts());
                 Assert.False(File.Exists(Path.Combine(local, "MPMMUser.dat")));
                 Assert.Equal(chosen, Settings.MPMMAppDataPath);
@@ -164,12 +130,12 @@ namespace MPMM.Tests
             File.Move(Settings.UserDatasourcePath, Path.Combine(moved, "MPMMUser.dat"));
             MethodologyController.ResetDatasources();
             string home = Settings.MPMMAppDataPath;
-            List<string> seen = TestApp.Answer(DialogResult.OK, Fill(NewFolder(), "OK"), DialogResult.OK, DialogResult.OK);
+            List<string> seen = TestApp.Answer(DialogResult.OK, TestApp.Fill(NewFolder(), "OK"), DialogResult.OK, DialogResult.OK);
             Assert.True(StartAborts());
             Assert.Equal(new string[] { "Database not available", "Locate the MPMM Database", "MPMM Database Location", "Database location not valid" }, seen.ToArray());
             Assert.Equal(home, Settings.MPMMAppDataPath);
 
-            seen = TestApp.Answer(DialogResult.OK, Fill(moved, "OK"), DialogResult.OK);
+            seen = TestApp.Answer(DialogResult.OK, TestApp.Fill(moved, "OK"), DialogResult.OK);
             Assert.True(StartAborts());
             Assert.Equal(new string[] { "Database not available", "Locate the MPMM Database", "Database Change Complete" }, seen.ToArray());
             Assert.Equal(moved, Settings.MPMMAppDataPath);
@@ -184,7 +150,7 @@ namespace MPMM.Tests
             string pageFolder = Path.Combine(Settings.UserHtmlResourcesPath, page.ID.ToString());
             string zip = Path.Combine(NewFolder(), "backup.zip");
             ShowSettings options = new ShowSettings(false, null);
-            List<string> seen = TestApp.Answer(Fill(zip, "Save"), DialogResult.OK);
+            List<string> seen = TestApp.Answer(TestApp.Fill(zip, "Save"), DialogResult.OK);
             TestApp.Call(options, "btnBackup_Click", options, EventArgs.Empty);
             Assert.Equal("Backup complete", seen[1]);
 
@@ -192,7 +158,7 @@ namespace MPMM.Tests
             DocumentController.SaveDocument(page);
             Directory.Delete(pageFolder, true);
             Settings.UserFavourites = "1";
-            TestApp.Answer(Fill(zip, "Open"), DialogResult.OK);
+            TestApp.Answer(TestApp.Fill(zip, "Open"), DialogResult.OK);
             TestApp.Call(options, "btnRestore_Click", options, EventArgs.Empty);
             options.Dispose();
             Assert.True(File.Exists(Path.Combine(Settings.TempRestorePath, "MPMMUser.dat")));
@@ -220,7 +186,7 @@ namespace MPMM.Tests
             Settings.IsFirstRun = true;
             MethodologyController.ResetDatasources();
 
-            List<string> seen = TestApp.Answer(Fill(null, "Import"));
+            List<string> seen = TestApp.Answer(TestApp.Fill(null, "Import"));
             TestApp.Close(TestApp.Start(false, false));
             Assert.Equal("Update Core Content", seen[0]);
             Assert.Equal(coreContent, DocumentController.GetDocument(core.ID, true).Content);

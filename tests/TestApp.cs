@@ -85,6 +85,40 @@ namespace MPMM.Tests
         }
 
         /// <summary>
+        /// Answers a dialog: puts the text in its text box (a file dialog's file-name box) and
+        /// clicks the named button.
+        /// </summary>
+        private class Filler
+        {
+            private string _text;
+            private string _button;
+
+            public Filler(string text, string button)
+            {
+                _text = text;
+                _button = button;
+            }
+
+            public void Fill(Form form)
+            {
+                Button button = null;
+                foreach (Control c in form.Controls)
+                {
+                    if (_text != null && (c is TextBox || c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown))
+                        c.Text = _text;
+                    if (c is Button && c.Text.Replace("&", "") == _button)
+                        button = (Button)c;
+                }
+                button.PerformClick();
+            }
+        }
+
+        public static Action<Form> Fill(string text, string button)
+        {
+            return new Action<Form>(new Filler(text, button).Fill);
+        }
+
+        /// <summary>
         /// Answers the next modal dialogs (message boxes, ShowDialog forms) with the given results,
         /// in order, from a timer on the UI thread, so a test never leaves one waiting. Each answer
         /// may be a DialogResult, or an Action&lt;Form&gt; that fills the dialog in and closes it.

@@ -253,44 +253,16 @@ namespace MPMM.Tests
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, "Charts.htm");
             pick("Project Charts");
-            _dialogPath = file;
-            TestApp.Answer(new Action<Form>(fillFileDialog));
+            TestApp.Answer(TestApp.Fill(file, "Save"));
             call("mainBtnBar_Export");
             Assert.Contains("chart.png", File.ReadAllText(file));
             Assert.True(File.Exists(Path.Combine(folder, "chart.png")));
 
             pick("My MPMM");
-            TestApp.Answer(new Action<Form>(fillFileDialog));
+            TestApp.Answer(TestApp.Fill(file, "Open"));
             call("mainBtnBar_Import");
             Assert.Equal("Charts.htm", loaded.Name);
             Assert.True(File.Exists(Path.Combine(ContentController.PageFolder(loaded), "chart.png")));
-        }
-
-        private static string _dialogPath;
-
-        private static void fillFileDialog(Form f)
-        {
-            foreach (Control c in allControls(f))
-            {
-                if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
-                    c.Text = _dialogPath;
-            }
-            foreach (Control c in allControls(f))
-            {
-                if (c is Button && (c.Text.EndsWith("Save") || c.Text.EndsWith("Open")))
-                    ((Button)c).PerformClick();
-            }
-        }
-
-        private static List<Control> allControls(Control parent)
-        {
-            List<Control> all = new List<Control>();
-            foreach (Control c in parent.Controls)
-            {
-                all.Add(c);
-                all.AddRange(allControls(c));
-            }
-            return all;
         }
 
         [Fact]
