@@ -18,8 +18,9 @@ namespace Ixbeto.MPMM.UI
     }
 
     /// <summary>
-    /// Shows a page as text (no WebBrowser under Mono): its HTML becomes the text of a LinkLabel
-    /// whose links are the page's anchors, followed by the page's images from its resources folder.
+    /// Shows a page as text (no WebBrowser under Mono): its name in bold, then its HTML (less the
+    /// h1 heading, which repeats the name) as the text of a LinkLabel whose links are the page's
+    /// anchors, followed by the page's images from its resources folder.
     /// Holds the edit mode that ContentController.DoEdit starts, and the page's PrintDocument.
     /// </summary>
     public class ContentManagerEx : UserControl
@@ -29,7 +30,7 @@ namespace Ixbeto.MPMM.UI
         public event OpenNewTabEventHandler OpenInNewTabSelected;
         public bool IsTrial;
 
-        private static readonly Regex _skip = new Regex(@"<!--.*?-->|<(head|script|style|title)\b.*?</\1\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex _skip = new Regex(@"<!--.*?-->|<(head|script|style|title|h1)\b.*?</\1\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex _tag = new Regex(@"<(/?)(\w+)([^>]*)>");
         private static readonly Regex _href = new Regex("href\\s*=\\s*(?:\"([^\"]*)\"|'([^']*)'|([^\\s>]+))", RegexOptions.IgnoreCase);
         private static readonly Regex _space = new Regex(@"\s+");
@@ -68,7 +69,6 @@ namespace Ixbeto.MPMM.UI
             this._printDoc = new PrintDocument();
             this._page = new FlowLayoutPanel();
             this._title = new Label();
-            this._text = new LinkLabel();
             this._edit = new Panel();
             this._lblSummary = new Label();
             this._txtSummary = new TextBox();
@@ -88,14 +88,11 @@ namespace Ixbeto.MPMM.UI
             this._page.WrapContents = false;
             this._page.Padding = new Padding(8);
             this._page.Controls.Add(this._title);
-            this._page.Controls.Add(this._text);
             this._page.Resize += new EventHandler(this.page_Resize);
             this._title.Font = new Font("Arial", 14F, FontStyle.Bold);
             this._title.ForeColor = Color.FromArgb(40, 63, 133);
             this._title.UseMnemonic = false;
-            this._text.Font = new Font("Arial", 10F);
-            this._text.UseMnemonic = false;
-            this._text.LinkClicked += new LinkLabelLinkClickedEventHandler(this.text_LinkClicked);
+            this.newText();
             this._edit.Dock = DockStyle.Fill;
             this._edit.Visible = false;
             this._edit.Controls.Add(this._txtContent);
@@ -157,8 +154,8 @@ namespace Ixbeto.MPMM.UI
             _editing = false;
             _edit.Visible = false;
             _page.Visible = true;
-            _text.Links.Clear();
-            RemoveControls(_page.Controls, 2);
+            RemoveControls(_page.Controls, 1);
+            newText();
             _title.Text = doc == null ? "" : doc.Name;
             if (doc == null)
                 _text.Text = "";
@@ -181,6 +178,20 @@ namespace Ixbeto.MPMM.UI
                 }
             }
             layoutPage();
+        }
+
+        /// <summary>
+        /// Adds a new LinkLabel for the page text. Each page gets its own (the old one is disposed
+        /// with the images), because Mono's LinkLabel keeps the index of its last focused link
+        /// across Links.Clear() and fails on the next click or focus change.
+        /// </summary>
+        private void newText()
+        {
+            _text = new LinkLabel();
+            _text.Font = new Font("Arial", 10F);
+            _text.UseMnemonic = false;
+            _text.LinkClicked += new LinkLabelLinkClickedEventHandler(this.text_LinkClicked);
+            _page.Controls.Add(_text);
         }
 
         /// <summary>
