@@ -720,34 +720,13 @@ namespace MPMM
         }
 
         /// <summary>
+        /// If the page belongs to another methodology that still exists, that methodology is
+        /// loaded first; if that methodology is gone, a warning is shown and loading continues.
         /// Fills the related topics, summary and main view, then refreshes the navigation buttons.
         /// The back and forward states come from the page history, not from the tree.
         /// </summary>
         private void loadDoc(Document doc)
         {
-            relDocs.LoadDocuments(doc);
-            cSummary.LoadContent(doc);
-            cvMain.LoadContent(doc);
-            _currentlyLoadedDocument = doc;
-            mainMenu.OnDocumentChanged(_methodology, doc);
-            mainBtnBar.PreviousEnabled = cTree.CanGoPrevious;
-            mainBtnBar.NextEnabled = cTree.CanGoNext;
-            mainBtnBar.BackEnabled = _pCont.CanGoBack;
-            mainBtnBar.ForwardEnabled = _pCont.CanGoForward;
-        }
-
-        /// <summary>
-        /// Loads a page by id. The main menu is disabled for the duration and re-enabled at the
-        /// end. If the page belongs to another methodology that still exists, that methodology is
-        /// loaded first; if that methodology is gone, a warning is shown and loading continues. A
-        /// shortcut page is replaced by the page it points to. Callers get the replaced document
-        /// back, not the one for the id they passed.
-        /// </summary>
-        private Ixbeto.MPMM.Document bindContent(int id)
-        {
-            mainMenu.DisableMPMMMenu();
-
-            Ixbeto.MPMM.Document doc = getDocFromID(id);
             if (doc.MethodologyID != _methodologyID)
             {
                 if (MethodologyController.Exists(doc.MethodologyID))
@@ -763,6 +742,28 @@ namespace MPMM
                 
             }
 
+            relDocs.LoadDocuments(doc);
+            cSummary.LoadContent(doc);
+            cvMain.LoadContent(doc);
+            _currentlyLoadedDocument = doc;
+            mainMenu.OnDocumentChanged(_methodology, doc);
+            mainBtnBar.PreviousEnabled = cTree.CanGoPrevious;
+            mainBtnBar.NextEnabled = cTree.CanGoNext;
+            mainBtnBar.BackEnabled = _pCont.CanGoBack;
+            mainBtnBar.ForwardEnabled = _pCont.CanGoForward;
+        }
+
+        /// <summary>
+        /// Loads a page by id. The main menu is disabled for the duration and re-enabled at the
+        /// end. A shortcut page is replaced by the page it points to before loadDoc switches to
+        /// its methodology. Callers get the replaced document back, not the one for the id they
+        /// passed.
+        /// </summary>
+        private Ixbeto.MPMM.Document bindContent(int id)
+        {
+            mainMenu.DisableMPMMMenu();
+
+            Ixbeto.MPMM.Document doc = getDocFromID(id);
             if (doc.ShortcutID > -1)
                 doc = new Document(doc.ShortcutID, doc.IsFromUserDB);
             _pCont.SetCurrent(doc);
@@ -1520,7 +1521,7 @@ namespace MPMM
                 cTree.LoadUpInitialNodes();  //load up main nodes
                 if (cvMain.LoadedDoc != null)
                 {
-                    cTree.ExpandToDocument(cvMain.LoadedDoc);
+                    bindTree(cvMain.LoadedDoc);
                     SectionTabsController.UpdateCurrentTab(cvMain.LoadedDoc.Name, cvMain.LoadedDoc.ID);
                 }
                 // Trial mode expands the default methodology's nodes and widens the tree panel to
