@@ -38,6 +38,7 @@ namespace MPMM.Tests
                 Assert.Equal(2, TestApp.Get<ContentTree>(form, "cTree").Nodes.Count);
                 Assert.Equal("MPMM Enterprise - " + MethodologyController.GetMethodology(1, true).LongName, form.Text);
                 Assert.Equal(Settings.HomeDocumentID, SectionTabsController.GetCurrentDocumentID());
+                Assert.True(TestApp.Get<MPMMButtonBar>(form, "mainBtnBar").NextEnabled);
                 Assert.False(Settings.IsFirstRun);
                 Assert.Contains("<Value>true</Value>", File.ReadAllText(Settings.UserDatasourcePath));
                 DocumentBase gallery = DocumentController.GetDocument("Project Charts", true);

@@ -93,13 +93,15 @@ namespace MPMM.Tests
             Assert.Equal(2, tree.Nodes.Count);
             pick("Project Lifecycle");
             Assert.Equal("Project Lifecycle", loaded.Name);
-            Assert.Contains("A project runs through Initiation and Planning.", pageText.Text);
+            Assert.Equal("A project runs through Initiation and Planning.", pageText.Text);
             Assert.Equal("The phases of a project.", TestApp.Get<Label>(get<PageInfoEmbossedPanel>("cSummary"), "_summary").Text);
             Control.ControlCollection related = TestApp.Get<FlowLayoutPanel>(get<RelatedContentEmbossedPanel>("relDocs"), "_list").Controls;
             Assert.Equal("Initiation", related[0].Text);
 
+            LinkLabel used = pageText;
             clickLink("Planning");
             Assert.Equal("Planning", loaded.Name);
+            Assert.True(used.IsDisposed);
             Assert.Equal("Planning", tree.GetSelectedDocument().Name);
 
             TestApp.Call(get<RelatedContentEmbossedPanel>("relDocs"), "link_LinkClicked", related[0], null);
@@ -110,8 +112,10 @@ namespace MPMM.Tests
             Assert.Equal("Project Charts", loaded.Name);
             Assert.Equal("Help.htm", tree.GetSelectedDocument().Name);
 
+            pick("My Notes");
             pick("Lifecycle Shortcut");
             Assert.Equal("Project Lifecycle", loaded.Name);
+            Assert.DoesNotContain("My MPMM", _form.Text);
         }
 
         private void step(string handler, string expected)
@@ -135,8 +139,12 @@ namespace MPMM.Tests
             step("mainBtnBar_Forward", "Business Case");
             pick("Help.htm");
             Assert.False(get<PageController>("_pCont").CanGoForward);
+            pick("My Notes");
+            step("mainBtnBar_Back", "Help.htm");
+            Assert.DoesNotContain("My MPMM", _form.Text);
 
             Settings.DisplayOneTreeviewBranch = true;
+            tree.Nodes[1].Collapse();
             tree.Nodes[1].Expand();
             Assert.False(tree.Nodes[0].IsExpanded);
             MethodologyController.SetHidden(Settings.MyMPMM_MethodologyID, true);
