@@ -1611,8 +1611,8 @@ namespace MPMM
 
         /// <summary>
         /// If the deleted page is on screen, the views are cleared first so nothing shows a removed
-        /// page. It is then removed from the back and forward history. An empty tree also resets
-        /// the menu to the no-document state.
+        /// page. It is then removed from the back and forward history. When the page on screen was
+        /// deleted, or the tree is empty, the menu and buttons are reset to the no-document state.
         /// </summary>
         private void cTree_DeletePage(ContentSelectedEventArgs e)
         {
@@ -1625,7 +1625,7 @@ namespace MPMM
                 unbindDoc();
             }
             _pCont.RemoveDocument(doc);
-            if (cTree.IsTreeEmpty)
+            if (currentlyLoadedOne || cTree.IsTreeEmpty)
             {
                 _currentlyLoadedDocument = null;
                 mainMenu.OnDocumentChanged(_methodology, _currentlyLoadedDocument);
@@ -1774,7 +1774,11 @@ namespace MPMM
         /// </summary>
         private void scalePageInfo()
         {
-            LockWindowUpdate(pnlPageInfoHolder.Handle);
+            // Only a holder that has its window is locked: asking for the handle here, in the
+            // constructor, makes the window early, and under Mono a window made before the form
+            // shows and hidden then stays blank when it is shown again.
+            if (pnlPageInfoHolder.IsHandleCreated)
+                LockWindowUpdate(pnlPageInfoHolder.Handle);
             if (!Settings.IsBannerVisible)
                 doHideTopBanner();
             else if (!_isStartup && Settings.IsBannerVisible && !topPanel.Visible)
