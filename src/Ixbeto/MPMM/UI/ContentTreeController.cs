@@ -13,5 +13,17 @@ namespace Ixbeto.MPMM.UI
         {
             _tree.RemoveDocument(doc, deleteFromDB);
         }
+
+        /// <summary>
+        /// Refills the tree's roots, so a change to the hidden methodologies shows at once. The
+        /// selected page is selected again where its methodology is still shown.
+        /// </summary>
+        public static void ReloadTree()
+        {
+            DocumentBase selected = _tree.GetSelectedDocument();
+            _tree.LoadUpInitialNodes();
+            if (selected != null)
+                _tree.ExpandToDocument(selected);
+        }
     }
 }

@@ -5,8 +5,7 @@ using System.Windows.Forms;
 namespace Ixbeto.MPMM.UI
 {
     /// <summary>
-    /// Chooses which methodologies the tree shows (checked = shown); the tree reads the choice
-    /// when it next loads its roots.
+    /// Chooses which methodologies the tree shows (checked = shown); OK reloads the tree.
     /// </summary>
     public class HideMethodologies : OKCancelForm
     {
@@ -47,6 +46,7 @@ namespace Ixbeto.MPMM.UI
         {
             for (int i = 0; i < _methodologies.Count; i++)
                 MethodologyController.SetHidden(_methodologies[i].ID, !clbMethodologies.GetItemChecked(i));
+            ContentTreeController.ReloadTree();
             return true;
         }
     }
