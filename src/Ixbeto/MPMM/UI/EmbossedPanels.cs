@@ -37,6 +37,8 @@ namespace Ixbeto.MPMM.UI
             this._btnClose.Dock = DockStyle.Right;
             this._btnClose.FlatStyle = FlatStyle.Flat;
             this._btnClose.FlatAppearance.BorderSize = 0;
+            // Mono draws no text in a button this small with the default font.
+            this._btnClose.Font = new Font("Arial", 8.25F, FontStyle.Bold);
             this._btnClose.ForeColor = Color.White;
             this._btnClose.Text = "x";
             this._btnClose.Width = 20;
