@@ -188,6 +188,10 @@ namespace MPMM.Tests
             Assert.False(shown(form, "pnlSummaryHolder"));
             item(form, "MPMMRelatedTopicsMenuItem").PerformClick();
             Assert.False(shown(form, "pnlPageInfoHolder"));
+            TestApp.Close(form);
+            form = TestApp.Start(false, false);
+            // A window made for the hidden holder before the form shows stays blank under Mono.
+            Assert.False(TestApp.Get<Panel>(form, "pnlPageInfoHolder").IsHandleCreated);
             click(form, "miRelatedTopics_Click");
             Assert.True(shown(form, "pnlRelDocsHolder"));
             TestApp.Close(form);

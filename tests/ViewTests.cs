@@ -137,19 +137,20 @@ namespace MPMM.Tests
             step("mainBtnBar_Back", "Business Case");
             step("mainBtnBar_Back", "Initiation");
             step("mainBtnBar_Forward", "Business Case");
+            Settings.DisplayOneTreeviewBranch = true;
+            tree.Nodes[1].Expand();
+            Assert.False(tree.Nodes[0].IsExpanded);
+
             pick("Help.htm");
             Assert.False(get<PageController>("_pCont").CanGoForward);
             pick("My Notes");
             step("mainBtnBar_Back", "Help.htm");
             Assert.DoesNotContain("My MPMM", _form.Text);
-
-            Settings.DisplayOneTreeviewBranch = true;
-            tree.Nodes[1].Collapse();
-            tree.Nodes[1].Expand();
-            Assert.False(tree.Nodes[0].IsExpanded);
-            MethodologyController.SetHidden(Settings.MyMPMM_MethodologyID, true);
-            tree.LoadUpInitialNodes();
+            HideMethodologies hide = new HideMethodologies();
+            TestApp.Get<CheckedListBox>(hide, "clbMethodologies").SetItemChecked(1, false);
+            TestApp.Call(hide, "btnOK_Click", null, null);
             Assert.Single(tree.Nodes);
+            Assert.Equal("Help.htm", tree.GetSelectedDocument().Name);
         }
 
         [Fact]
@@ -210,6 +211,7 @@ namespace MPMM.Tests
             call("miDelete_Click");
             Assert.False(DocumentController.DocumentExists(id, true));
             Assert.Null(loaded);
+            Assert.False(get<MPMMButtonBar>("mainBtnBar").EditEnabled);
             Assert.Null(NodeController.Find(tree, id));
         }
 
