@@ -107,6 +107,7 @@ namespace MPMM.Tests
             TestApp.Call(get<RelatedContentEmbossedPanel>("relDocs"), "link_LinkClicked", related[0], null);
             Assert.Equal("Project Charts", loaded.Name);
             Assert.IsType<PictureBox>(TestApp.Get<FlowLayoutPanel>(cv, "_page").Controls[2]);
+            Assert.Empty(pageText.Links);
 
             tree.ExpandToDocument(doc("Help.htm"));
             Assert.Equal("Project Charts", loaded.Name);

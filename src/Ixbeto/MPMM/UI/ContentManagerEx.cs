@@ -183,11 +183,13 @@ namespace Ixbeto.MPMM.UI
         /// <summary>
         /// Adds a new LinkLabel for the page text. Each page gets its own (the old one is disposed
         /// with the images), because Mono's LinkLabel keeps the index of its last focused link
-        /// across Links.Clear() and fails on the next click or focus change.
+        /// across Links.Clear() and fails on the next click or focus change. A new LinkLabel starts
+        /// with one link over its whole text, so that is cleared.
         /// </summary>
         private void newText()
         {
             _text = new LinkLabel();
+            _text.Links.Clear();
             _text.Font = new Font("Arial", 10F);
             _text.UseMnemonic = false;
             _text.LinkClicked += new LinkLabelLinkClickedEventHandler(this.text_LinkClicked);
