@@ -644,12 +644,13 @@ namespace MPMM
             }
             catch (Exception e)
             {
-                // The exception is rethrown to Main after logging. The splash screen is closed
-                // here and again in finally, so the second close must tolerate an already closed
-                // form.
+                // Shown to the user after logging, and _abort keeps Main from running the
+                // window. The splash screen is closed here and again in finally, so the second
+                // close must tolerate an already closed form.
                 Trace.WriteLine(e.StackTrace);
                 MPMMSplash.CloseForm();
-                throw e;
+                _abort = true;
+                ErrorDisplay.ShowError(e);
             }
             finally
             {

@@ -1281,6 +1281,11 @@ namespace MPMM
 					// previous value.
 					MessageBox.Show("MPMM could not overwrite the existing banner, please restart MPMM before trying again.");
 				}
+				catch(UnauthorizedAccessException ex)
+				{
+					// Raised when the chosen image cannot be read or the banner file is read-only.
+					ErrorDisplay.ShowError(ex);
+				}
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace MPMM.Tests
     public class AppTests
     {
         [Fact]
-        public void RefusedLicenceShowsTheErrorAndAborts()
+        public void RefusedLicenceOrFailedStartShowsTheErrorAndAborts()
         {
             TestApp.NewDataFolder();
             Xheo.Licensing.ExtendedLicenseProvider.TestLicense = null;
@@ -24,7 +24,17 @@ namespace MPMM.Tests
             new MainLayoutEnt();
             Assert.True(TestApp.Get<bool>(typeof(MainLayoutEnt), "_abort"));
             Assert.Single(seen);
-            typeof(MainLayoutEnt).GetField("_abort", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+            clearAbort();
+
+            // A damaged database at a later start fails the schema check.
+            TestApp.Close(TestApp.Start(false, true));
+            File.WriteAllText(Settings.UserDatasourcePath, "not a database");
+            MethodologyController.ResetDatasources();
+            seen = TestApp.Answer(DialogResult.OK);
+            new MainLayoutEnt();
+            Assert.True(TestApp.Get<bool>(typeof(MainLayoutEnt), "_abort"));
+            Assert.Equal(new string[] { "MPMM Error" }, seen.ToArray());
+            clearAbort();
         }
 
         [Fact]
@@ -241,6 +251,7 @@ namespace MPMM.Tests
             TestApp.Call(sett, "btnBranding_Click", null, EventArgs.Empty);
             TestApp.Close(form);
             form = TestApp.Start(false, false);
+            string bannerFile = Path.Combine(Settings.MPMMTempFilePath, "MPMMBanner.jpg");
             try
             {
                 Assert.False(TestApp.Get<PictureBox>(form, "pbRightImage").Visible);
@@ -248,11 +259,30 @@ namespace MPMM.Tests
                 TestApp.Answer(DialogResult.OK);
                 TestApp.Call(sett, "btnRestoreBanner_Click", null, EventArgs.Empty);
                 Assert.False(Settings.IsBrandingApplied);
+
+                // A banner file that can't be written (immutable, as root ignores read-only).
+                chattr("+i", bannerFile);
+                List<string> seen = TestApp.Answer(TestApp.Fill(jpg, "Open"), DialogResult.OK);
+                TestApp.Call(sett, "btnBranding_Click", null, EventArgs.Empty);
+                Assert.Equal("MPMM Error", seen[1]);
+                Assert.False(Settings.IsBrandingApplied);
             }
             finally
             {
+                chattr("-i", bannerFile);
                 TestApp.Close(form);
             }
+        }
+
+        /// <summary>_abort is static, so an aborted start would stop every later one.</summary>
+        private static void clearAbort()
+        {
+            typeof(MainLayoutEnt).GetField("_abort", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+        }
+
+        private static void chattr(string flag, string path)
+        {
+            System.Diagnostics.Process.Start("chattr", flag + " \"" + path + "\"").WaitForExit();
         }
 
         private static void fillSaveAs(Form f)
