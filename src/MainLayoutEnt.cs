@@ -200,6 +200,7 @@ namespace MPMM
                                 if (IsDatabaseLocationOK(loc.path))
                                 {
                                     Settings.CopyExistingDatabaseToNewLocation(loc.path);
+                                    this.Cursor = Cursors.Default;
                                     return true;
                                 }
                                 else
@@ -219,6 +220,7 @@ namespace MPMM
                                 if (IsDatabaseLocationOK(loc.path))
                                 {
                                     Settings.SetUpBasePath(loc.path);
+                                    this.Cursor = Cursors.Default;
                                     return true;
                                 }
                                 else

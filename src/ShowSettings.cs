@@ -717,6 +717,7 @@ namespace MPMM
 			{
 				RegistryKey subKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Internet Explorer");
 				string ieVersion = subKey.GetValue("Version").ToString();
+				subKey.Close();
 				return ieVersion;
 			}
 			catch(System.NullReferenceException)
@@ -747,6 +748,7 @@ namespace MPMM
 			{
 				RegistryKey subKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\DataAccess");
 				string mdacVersion = subKey.GetValue("FullInstallVer").ToString();
+				subKey.Close();
 				return mdacVersion;
 			}
 			catch(System.NullReferenceException)
@@ -803,10 +805,13 @@ namespace MPMM
 									versions += ndpKey.GetValue("Version").ToString() + ";";
 								}
 							}
+							ndpKey.Close();
 						}
 
 					}
+					subKey.Close();
 				}
+				netVersionKey.Close();
 				return versions;
 			}
 			catch(System.NullReferenceException)
@@ -1206,12 +1211,14 @@ namespace MPMM
 		{
 			TabOptions tabopt = new TabOptions();
 			tabopt.ShowDialog();
+			tabopt.Dispose();
 		}
 
 		private void btnMathManager_Click(object sender, System.EventArgs e)
 		{
 			HideMethodologies mathManagerEx = new HideMethodologies();
 			mathManagerEx.ShowDialog();
+			mathManagerEx.Dispose();
 		}
 
 		private void btnDebugInfo_Click(object sender, System.EventArgs e)
