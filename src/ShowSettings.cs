@@ -71,7 +71,7 @@ namespace MPMM
 		private bool _ALT_CTRL_Keys_Pressed = false;
 		private System.Windows.Forms.Panel panDivider1;
 		private System.Windows.Forms.Button btnTabOptions;
-		private System.Windows.Forms.Button btnMathManager;
+		private System.Windows.Forms.Button btnMethManager;
 		private System.Windows.Forms.Panel panDivider2;
 		private System.Windows.Forms.CheckBox chktreeViewBranchOption;
 		private System.Windows.Forms.Button btnDebugInfo;
@@ -81,7 +81,7 @@ namespace MPMM
 		private System.Windows.Forms.Button btnRestoreBanner;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Panel panel2;
-		private System.Windows.Forms.CheckBox chkUserOfficeEditors;
+		private System.Windows.Forms.CheckBox chkUseOfficeEditors;
 
 		public ShowSettings( bool isAboutBeingDisplayed, Ixbeto.MPMM.Document currentDocument )
 		{
@@ -148,7 +148,7 @@ namespace MPMM
 			this.btnBranding = new System.Windows.Forms.Button();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.chktreeViewBranchOption = new System.Windows.Forms.CheckBox();
-			this.btnMathManager = new System.Windows.Forms.Button();
+			this.btnMethManager = new System.Windows.Forms.Button();
 			this.btnTabOptions = new System.Windows.Forms.Button();
 			this.panDivider2 = new System.Windows.Forms.Panel();
 			this.panDivider1 = new System.Windows.Forms.Panel();
@@ -166,7 +166,7 @@ namespace MPMM
 			this.btnDebugInfo = new System.Windows.Forms.Button();
 			this.fdImage = new System.Windows.Forms.OpenFileDialog();
 			this.panel2 = new System.Windows.Forms.Panel();
-			this.chkUserOfficeEditors = new System.Windows.Forms.CheckBox();
+			this.chkUseOfficeEditors = new System.Windows.Forms.CheckBox();
 			this.gbAppInfo.SuspendLayout();
 			this.gbSupport.SuspendLayout();
 			this.gbDataManagement.SuspendLayout();
@@ -410,14 +410,14 @@ namespace MPMM
 			// 
 			// gbMainUI
 			// 
-			this.gbMainUI.Controls.Add(this.chkUserOfficeEditors);
+			this.gbMainUI.Controls.Add(this.chkUseOfficeEditors);
 			this.gbMainUI.Controls.Add(this.panel2);
 			this.gbMainUI.Controls.Add(this.label1);
 			this.gbMainUI.Controls.Add(this.btnRestoreBanner);
 			this.gbMainUI.Controls.Add(this.btnBranding);
 			this.gbMainUI.Controls.Add(this.panel1);
 			this.gbMainUI.Controls.Add(this.chktreeViewBranchOption);
-			this.gbMainUI.Controls.Add(this.btnMathManager);
+			this.gbMainUI.Controls.Add(this.btnMethManager);
 			this.gbMainUI.Controls.Add(this.btnTabOptions);
 			this.gbMainUI.Controls.Add(this.panDivider2);
 			this.gbMainUI.Controls.Add(this.panDivider1);
@@ -480,15 +480,15 @@ namespace MPMM
 			this.chktreeViewBranchOption.Text = "Only display one content tree branch at a time";
 			this.chktreeViewBranchOption.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
-			// btnMathManager
+			// btnMethManager
 			// 
-			this.btnMathManager.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.btnMathManager.Location = new System.Drawing.Point(200, 136);
-			this.btnMathManager.Name = "btnMathManager";
-			this.btnMathManager.Size = new System.Drawing.Size(152, 23);
-			this.btnMathManager.TabIndex = 12;
-			this.btnMathManager.Text = "Hide/Show Methodologies";
-			this.btnMathManager.Click += new System.EventHandler(this.btnMathManager_Click);
+			this.btnMethManager.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.btnMethManager.Location = new System.Drawing.Point(200, 136);
+			this.btnMethManager.Name = "btnMethManager";
+			this.btnMethManager.Size = new System.Drawing.Size(152, 23);
+			this.btnMethManager.TabIndex = 12;
+			this.btnMethManager.Text = "Hide/Show Methodologies";
+			this.btnMethManager.Click += new System.EventHandler(this.btnMethManager_Click);
 			// 
 			// btnTabOptions
 			// 
@@ -640,15 +640,15 @@ namespace MPMM
 			this.panel2.Size = new System.Drawing.Size(336, 1);
 			this.panel2.TabIndex = 18;
 			// 
-			// chkUserOfficeEditors
+			// chkUseOfficeEditors
 			// 
-			this.chkUserOfficeEditors.Location = new System.Drawing.Point(8, 296);
-			this.chkUserOfficeEditors.Name = "chkUserOfficeEditors";
-			this.chkUserOfficeEditors.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-			this.chkUserOfficeEditors.Size = new System.Drawing.Size(256, 24);
-			this.chkUserOfficeEditors.TabIndex = 19;
-			this.chkUserOfficeEditors.Text = "Use Microsoft Office for editing templates";
-			this.chkUserOfficeEditors.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+			this.chkUseOfficeEditors.Location = new System.Drawing.Point(8, 296);
+			this.chkUseOfficeEditors.Name = "chkUseOfficeEditors";
+			this.chkUseOfficeEditors.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.chkUseOfficeEditors.Size = new System.Drawing.Size(256, 24);
+			this.chkUseOfficeEditors.TabIndex = 19;
+			this.chkUseOfficeEditors.Text = "Use Microsoft Office for editing templates";
+			this.chkUseOfficeEditors.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
 			// ShowSettings
 			// 
@@ -926,7 +926,7 @@ namespace MPMM
 			this.spinHistory.Value = Settings.HistoryPageCount;
 			this.setUpHistoryLabel();
 			chktreeViewBranchOption.Checked = Settings.DisplayOneTreeviewBranch;
-			this.chkUserOfficeEditors.Checked = Settings.UseOfficeEditors;
+			this.chkUseOfficeEditors.Checked = Settings.UseOfficeEditors;
 			this.setToolTips();
 		}
 
@@ -944,7 +944,7 @@ namespace MPMM
 				Settings.HistoryPageCount = spinHistory.Value;
 
 			Settings.DisplayOneTreeviewBranch = chktreeViewBranchOption.Checked;
-			Settings.UseOfficeEditors = chkUserOfficeEditors.Checked;
+			Settings.UseOfficeEditors = chkUseOfficeEditors.Checked;
 
 			this.Close();
 		}
@@ -953,59 +953,59 @@ namespace MPMM
 		{
 			String msg = String.Empty;
 			msg = "Register your copy of MPMM";
-			this._toolTip.SetToolTip((Control)btnRegister, msg);
+			this._toolTip.SetToolTip(btnRegister, msg);
 
 			msg = "Copy the MPMM info to the clipboard so you can paste it into other applications, such as email.";
-			this._toolTip.SetToolTip((Control)lnkCopy, msg);
+			this._toolTip.SetToolTip(lnkCopy, msg);
 
 			msg = "Visit MPMM online";
-			this._toolTip.SetToolTip((Control)lnkSupportUrl, msg);
+			this._toolTip.SetToolTip(lnkSupportUrl, msg);
 
 			msg = "Email MPMM support";
-			this._toolTip.SetToolTip((Control)lnkEmail, msg);
+			this._toolTip.SetToolTip(lnkEmail, msg);
 
 			msg = "Backup your MPMM content and templates to a file";
-			this._toolTip.SetToolTip((Control)btnBackup, msg);
+			this._toolTip.SetToolTip(btnBackup, msg);
 
 			msg = "Restore your MPMM content and templates from a file";
-			this._toolTip.SetToolTip((Control)btnRestore, msg);
+			this._toolTip.SetToolTip(btnRestore, msg);
 
 			msg = "Re-enable warning messages, for example when duplicating methodologies.";
-			this._toolTip.SetToolTip((Control)btnResetDialogs, msg);
+			this._toolTip.SetToolTip(btnResetDialogs, msg);
 
 			msg = "Edit the page setup for printing pages from within MPMM.";
-			this._toolTip.SetToolTip((Control)btnPageSetup, msg);
+			this._toolTip.SetToolTip(btnPageSetup, msg);
 
 			msg = "Show the MPMM banner on the main screen.";
-			this._toolTip.SetToolTip((Control)btnShowBanner, msg);
+			this._toolTip.SetToolTip(btnShowBanner, msg);
 
 			msg = "Show the MPMM page information panels (summary & related documents) on the main screen.";
-			this._toolTip.SetToolTip((Control)btnPageInfo, msg);
+			this._toolTip.SetToolTip(btnPageInfo, msg);
 
 
 			msg = "How many recently visited pages to remember (range 1 to 25).";
-			this._toolTip.SetToolTip((Control)spinHistory, msg);
+			this._toolTip.SetToolTip(spinHistory, msg);
 
 			msg = "Change the MPMM tab options.";
-			this._toolTip.SetToolTip((Control)btnTabOptions, msg);
+			this._toolTip.SetToolTip(btnTabOptions, msg);
 
 			msg = "Select the methodologies you want to see in the MPMM content view.";
-			this._toolTip.SetToolTip((Control)btnMathManager, msg);
+			this._toolTip.SetToolTip(btnMethManager, msg);
 
 			msg = "Select to limit the number of branches displayed in the MPMM content view to one.";
-			this._toolTip.SetToolTip((Control)chktreeViewBranchOption, msg);
+			this._toolTip.SetToolTip(chktreeViewBranchOption, msg);
 
 			msg = "Select to display MPMM configuration information.";
-			this._toolTip.SetToolTip((Control)btnDebugInfo, msg);
+			this._toolTip.SetToolTip(btnDebugInfo, msg);
 
 			msg = "Select to change the banner on the MPMM main screen.";
-			this._toolTip.SetToolTip((Control)btnBranding, msg);
+			this._toolTip.SetToolTip(btnBranding, msg);
 
 			msg = "Select to restore the original MPMM the banner to the main screen.";
-			this._toolTip.SetToolTip((Control)btnRestoreBanner, msg);
+			this._toolTip.SetToolTip(btnRestoreBanner, msg);
 
 			msg = "Select to use Office editors when editing MPMM templates.";
-			this._toolTip.SetToolTip((Control)chkUserOfficeEditors, msg);
+			this._toolTip.SetToolTip(chkUseOfficeEditors, msg);
 		}
 
 		private void btnPageSetup_Click(object sender, System.EventArgs e)
@@ -1214,11 +1214,11 @@ namespace MPMM
 			tabopt.Dispose();
 		}
 
-		private void btnMathManager_Click(object sender, System.EventArgs e)
+		private void btnMethManager_Click(object sender, System.EventArgs e)
 		{
-			HideMethodologies mathManagerEx = new HideMethodologies();
-			mathManagerEx.ShowDialog();
-			mathManagerEx.Dispose();
+			HideMethodologies methManager = new HideMethodologies();
+			methManager.ShowDialog();
+			methManager.Dispose();
 		}
 
 		private void btnDebugInfo_Click(object sender, System.EventArgs e)
