@@ -450,7 +450,7 @@ namespace MPMM
                 if (Settings.IsFirstRun) //first run - the test for a registry key
                 {
 
-                    #region First Run0 Tasks
+                    #region First Run Tasks
                     MPMMSplash.SetStatus("Setting first-run configuration");
                     bool updateCore;
                     bool copyTemplateDB;
@@ -670,13 +670,12 @@ namespace MPMM
         /// </summary>
         private void createFirstRunImages()
         {
-            DateTime start = DateTime.Now;
             DocumentImageCollection allImages = DocumentImageController.ListAll(true);
-            string TempDir = Path.Combine(Settings.UserHtmlResourcesPath, "FirstRunTemp");
-            Directory.CreateDirectory(TempDir);
+            string tempDir = Path.Combine(Settings.UserHtmlResourcesPath, "FirstRunTemp");
+            Directory.CreateDirectory(tempDir);
             foreach (DocumentImage img in allImages)
             {
-                FileStream fStream = File.Create(Path.Combine(TempDir, img.FileName));
+                FileStream fStream = File.Create(Path.Combine(tempDir, img.FileName));
                 BinaryWriter writer = new BinaryWriter(fStream);
                 writer.Write(img.ImageContent);
                 writer.Close();
@@ -693,14 +692,12 @@ namespace MPMM
                 string[] imageNames = DocumentImageController.ListNamesForDocument(doc);
                 foreach (string img in imageNames)
                 {
-                    string sourcePath = Path.Combine(TempDir, img);
+                    string sourcePath = Path.Combine(tempDir, img);
                     string destPath = Path.Combine(docPath, img);
                     File.Copy(sourcePath, destPath, true);
                 }
             }
-            Directory.Delete(TempDir, true);
-            DateTime end = DateTime.Now;
-            TimeSpan total = end.Subtract(start);
+            Directory.Delete(tempDir, true);
         }
         /// <summary>
         /// Sets the methodology id, loads the methodology, stores it as the saved default and puts
@@ -1364,7 +1361,7 @@ namespace MPMM
             this.mainMenu.miRenameClick += new QMenuEventHandler(miRename_Click);
             this.mainMenu.miDuplicateClick += new QMenuEventHandler(miDuplicate_Click);
             this.mainMenu.miDeleteClick += new QMenuEventHandler(miDelete_Click);
-            this.mainMenu.miSearchClick += new QMenuEventHandler(miSearchClick);
+            this.mainMenu.miSearchClick += new QMenuEventHandler(miSearch_Click);
             this.mainMenu.miBannerClick += new QMenuEventHandler(miBanner_Click);
             this.mainMenu.miPageSummaryClick += new QMenuEventHandler(miPageSummary_Click);
             this.mainMenu.miRelatedTopicsClick += new QMenuEventHandler(miRelatedTopics_Click);
@@ -1870,7 +1867,7 @@ namespace MPMM
 
         #endregion
 
-        #region miPrint and $miExport
+        #region miPrint and miExport
         private void mainBtnBar_Print(object sender, System.EventArgs e)
         {
             doPrint();
@@ -2195,7 +2192,7 @@ namespace MPMM
             cTree.DoDelete();
         }
 
-        private void miSearchClick(object sender, QMenuEventArgs e)
+        private void miSearch_Click(object sender, QMenuEventArgs e)
         {
             mSearch.Methodology = _methodology;
             if (mSearch.ShowDialog() == DialogResult.OK)
@@ -2247,7 +2244,6 @@ namespace MPMM
                 ContentNode node = cTree.CurrentSelectedNode;
                 DocumentBase parentDoc = node.NodeContent;
                 Document docToCopy = DocumentController.GetDocument(MenuControllerEx.GetCopiedDocumentID());
-                string newName = "copy of " + docToCopy.Name;
                 Document newDoc = DocumentController.CopyDocument(docToCopy, parentDoc, false, true, node.NodeContent.MethodologyID);
                 this.cTree.AddDocument(newDoc);
                 this.bindContent(newDoc.ID);

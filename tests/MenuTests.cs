@@ -151,7 +151,7 @@ namespace MPMM.Tests
             MainLayoutEnt form = TestApp.Start(false, true);
             click(form, "miGoToHelp_Click");
             TestApp.Answer(new Action<Form>(searchTutorial), new Action<Form>(chooseLast));
-            click(form, "miSearchClick");
+            click(form, "miSearch_Click");
             Assert.Equal("Tutorial.htm", loaded(form).Name);
             click(form, "miDocIndex_Click");
             ArrayList sorted = new ArrayList(_names);
